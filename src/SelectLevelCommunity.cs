@@ -138,6 +138,10 @@ public class SelectLevelCommunity : MonoBehaviour
         Levels[nn].transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
         Levels[nn].SendMessage("Shake");
     }
+    void Start()
+    {
+        LoadLevels();
+    }
     void Update()
     {
 	    

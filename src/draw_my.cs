@@ -1812,6 +1812,15 @@ public class Draw_my : MonoBehaviour
             }
 
         }
+        //SCALE
+        if (!finger.IsOverGui && fingersCount == 0 && GB.tool == "tool:scale" && distance_st > 0)
+        {
+            Ray inputRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            float hd = 0f;
+            new Plane(Vector3.forward, Vector3.zero).Raycast(inputRay, out hd);
+            Centr.transform.localScale = sav_scale * (Vector2.Distance(Centr.transform.position, inputRay.GetPoint(hd)) / distance_st);
+            SendMessage("Update_ramka");
+        }
 
         if (AddPoint == 0 && !finger.IsOverGui && !Drag.dragging && fingersCount == 0 && draw_line && GB.tool == "tool:select")
         {

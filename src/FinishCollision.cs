@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FinishCollision : MonoBehaviour
+{
+    public static bool fin;
+}

@@ -1,0 +1,337 @@
+// Stand-in for the Unity engine's UI system (UnityEngine.UI), its events (UnityEngine.Events) and the
+// event system's namespace (UnityEngine.EventSystems). Nothing is drawn or laid out; buttons, sliders
+// and input fields keep their values and call their listeners.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	/// <summary>Listeners run in the order added; ones added during an Invoke wait for the next one.</summary>
+	[System.Serializable]
+	public class UnityEvent
+	{
+		readonly List<UnityAction> calls = new List<UnityAction>();
+
+		public void AddListener(UnityAction call)
+		{
+			calls.Add(call);
+		}
+
+		public void RemoveListener(UnityAction call)
+		{
+			calls.Remove(call);
+		}
+
+		public void RemoveAllListeners()
+		{
+			calls.Clear();
+		}
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in calls.ToArray())
+			{
+				call();
+			}
+		}
+	}
+
+	[System.Serializable]
+	public class UnityEvent<T0>
+	{
+		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call)
+		{
+			calls.Add(call);
+		}
+
+		public void RemoveListener(UnityAction<T0> call)
+		{
+			calls.Remove(call);
+		}
+
+		public void RemoveAllListeners()
+		{
+			calls.Clear();
+		}
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in calls.ToArray())
+			{
+				call(arg0);
+			}
+		}
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	/// <summary>Placeholder: the pointer is never over a UI element.</summary>
+	public class EventSystem : MonoBehaviour
+	{
+		public static EventSystem current;
+
+		public bool IsPointerOverGameObject()
+		{
+			return false;
+		}
+	}
+
+	public class UIBehaviour : MonoBehaviour
+	{
+	}
+}
+
+namespace UnityEngine.UI
+{
+	using UnityEngine.Events;
+	using UnityEngine.EventSystems;
+
+	public struct ColorBlock
+	{
+		public Color normalColor;
+		public Color highlightedColor;
+		public Color pressedColor;
+		public Color selectedColor;
+		public Color disabledColor;
+		public float colorMultiplier;
+		public float fadeDuration;
+
+		public static ColorBlock defaultColorBlock
+		{
+			get
+			{
+				ColorBlock c = new ColorBlock();
+				c.normalColor = new Color32(255, 255, 255, 255);
+				c.highlightedColor = new Color32(245, 245, 245, 255);
+				c.pressedColor = new Color32(200, 200, 200, 255);
+				c.selectedColor = new Color32(245, 245, 245, 255);
+				c.disabledColor = new Color32(200, 200, 200, 128);
+				c.colorMultiplier = 1f;
+				c.fadeDuration = 0.1f;
+				return c;
+			}
+		}
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable = true;
+		public ColorBlock colors = ColorBlock.defaultColorBlock;
+		public Graphic targetGraphic;
+
+		public bool IsInteractable()
+		{
+			return interactable;
+		}
+
+		public virtual void Select()
+		{
+		}
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent
+		{
+		}
+
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+	}
+
+	public class Graphic : UIBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+		Material m_material;
+
+		/// <summary>This graphic's own material: made on the first read (a copy of one it doesn't own).</summary>
+		public virtual Material material
+		{
+			get
+			{
+				if (m_material == null || !object.ReferenceEquals(m_material.owner, this))
+				{
+					m_material = m_material != null ? Material.InstanceFor(m_material, this) : new Material(Shader.Find("UI/Default")) { name = "Default UI Material", owner = this };
+				}
+				return m_material;
+			}
+			set
+			{
+				m_material = value;
+				if (value != null)
+				{
+					value.owner = this;
+				}
+			}
+		}
+	}
+
+	public class MaskableGraphic : Graphic
+	{
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+		public bool preserveAspect;
+	}
+
+	public class Slider : Selectable
+	{
+		public class SliderEvent : UnityEvent<float>
+		{
+		}
+
+		float m_minValue;
+		float m_maxValue = 1f;
+		float m_value;
+		bool m_wholeNumbers;
+		public SliderEvent onValueChanged = new SliderEvent();
+
+		public float minValue
+		{
+			get { return m_minValue; }
+			set
+			{
+				if (m_minValue != value)
+				{
+					m_minValue = value;
+					Set(m_value, true);
+				}
+			}
+		}
+
+		/// <summary>Setting a new maximum clamps the value to it (firing onValueChanged if it moves).</summary>
+		public float maxValue
+		{
+			get { return m_maxValue; }
+			set
+			{
+				if (m_maxValue != value)
+				{
+					m_maxValue = value;
+					Set(m_value, true);
+				}
+			}
+		}
+
+		public bool wholeNumbers
+		{
+			get { return m_wholeNumbers; }
+			set
+			{
+				if (m_wholeNumbers != value)
+				{
+					m_wholeNumbers = value;
+					Set(m_value, true);
+				}
+			}
+		}
+
+		/// <summary>Clamped to minValue..maxValue; onValueChanged fires only when it changes.</summary>
+		public float value
+		{
+			get { return m_wholeNumbers ? Mathf.Round(m_value) : m_value; }
+			set { Set(value, true); }
+		}
+
+		public float normalizedValue
+		{
+			get { return m_maxValue == m_minValue ? 0f : Mathf.Clamp01((value - m_minValue) / (m_maxValue - m_minValue)); }
+			set { this.value = Mathf.Lerp(m_minValue, m_maxValue, value); }
+		}
+
+		public void SetValueWithoutNotify(float input)
+		{
+			Set(input, false);
+		}
+
+		void Set(float input, bool sendCallback)
+		{
+			float v = Mathf.Clamp(input, Mathf.Min(m_minValue, m_maxValue), Mathf.Max(m_minValue, m_maxValue));
+			if (m_wholeNumbers)
+			{
+				v = Mathf.Round(v);
+			}
+			if (m_value == v)
+			{
+				return;
+			}
+			m_value = v;
+			if (sendCallback)
+			{
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		public class SubmitEvent : UnityEvent<string>
+		{
+		}
+
+		public class OnChangeEvent : UnityEvent<string>
+		{
+		}
+
+		string m_text = "";
+		public int characterLimit;
+		public Text textComponent;
+		public Graphic placeholder;
+		public SubmitEvent onEndEdit = new SubmitEvent();
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		public bool isFocused;
+
+		/// <summary>onValueChanged fires when the text changes (cut to characterLimit when that is set).</summary>
+		public string text
+		{
+			get { return m_text; }
+			set
+			{
+				string t = value ?? "";
+				if (characterLimit > 0 && t.Length > characterLimit)
+				{
+					t = t.Substring(0, characterLimit);
+				}
+				if (t == m_text)
+				{
+					return;
+				}
+				m_text = t;
+				if (textComponent != null)
+				{
+					textComponent.text = t;
+				}
+				onValueChanged.Invoke(t);
+			}
+		}
+
+		public void ActivateInputField()
+		{
+			isFocused = true;
+		}
+
+		public void DeactivateInputField()
+		{
+			isFocused = false;
+		}
+
+		public override void Select()
+		{
+			isFocused = true;
+		}
+	}
+}
