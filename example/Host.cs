@@ -47,9 +47,14 @@ public static class Host
                 default: Console.WriteLine("unknown command: " + w[0]); break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
         {
             Console.WriteLine("bad command: " + line + " (" + e.Message + ")");
+        }
+        catch (Exception e)
+        {
+            // A listener called by the host threw (the engine logs what its own calls throw).
+            Debug.LogException(e);
         }
     }
 
@@ -74,11 +79,15 @@ public static class Host
         return Engine.SceneObjects.Where(go => go != null && go.activeInHierarchy).ToList();
     }
 
+    /// <summary>
+    /// The first active, enabled component of that type on an object of that name; a name with a
+    /// slash is the end of the object's path (Levels/str0/L0), for names that several objects share.
+    /// </summary>
     static T Find<T>(string name) where T : Behaviour
     {
         foreach (GameObject go in Active())
         {
-            if (go.name != name)
+            if (go.name != name && !(name.Contains("/") && ("/" + Path(go.transform)).EndsWith("/" + name)))
             {
                 continue;
             }
@@ -100,7 +109,7 @@ public static class Host
             return;
         }
         b.onClick.Invoke();
-        Steps(3);
+        Steps(SettleFrames);
     }
 
     /// <summary>
@@ -172,6 +181,14 @@ public static class Host
         Hold(keys, true);
         Frame(a, false);
         Frame(a, true);
+        // The pointer starts to move (one pixel and back), then rests there while the shapes that
+        // Draw_my begins 0.1 s after the first move are begun at the starting point.
+        Frame(a + new Vector3(1f, 0f, 0f), true);
+        Frame(a, true);
+        for (int i = 0; i < 8; i++)
+        {
+            Frame(a, true);
+        }
         for (int i = 1; i <= 10; i++)
         {
             Frame(Vector3.Lerp(a, b, i / 10f), true);
@@ -249,7 +266,7 @@ public static class Host
             {
                 go.SendMessage(message);
             }
-            Steps(3);
+            Steps(SettleFrames);
             return;
         }
         Console.WriteLine("no active object " + (w.Length > 1 ? w[1] : ""));

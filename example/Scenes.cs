@@ -131,7 +131,7 @@ public static class Scenes
         s.wholeNumbers = whole;
         s.value = value;
         Img("Background", go);
-        Txt("Value", go, "");
+        Txt("Value", go, value.ToString("#0"));
         return s;
     }
 
@@ -168,7 +168,9 @@ public static class Scenes
         mainScene.AddComponent<Animator>();
         Button[] mainButtons = Btns(mainScene, "Editor", "Community", "Create", "Exit");
 
+        // The level list opens when Editor or Community is clicked.
         GameObject selectEditor = Ui("SelectEditor", canvas);
+        selectEditor.SetActive(false);
         selectEditor.AddComponent<Animator>();
         Button[] selectEditorButtons = Btns(selectEditor, "Back");
         GameObject content = Ui("Content", selectEditor);
@@ -196,7 +198,8 @@ public static class Scenes
         Image fade = Img("Fade", canvas);
         fade.color = new Color(0f, 0f, 0f, 0f);
 
-        GameObject community = Holder("CommunityLevels", canvas);
+        // The grid of local levels to play sits on the main screen.
+        GameObject community = Holder("CommunityLevels", mainScene);
         GameObject communityContent = Ui("CommunityContent", community);
         SelectLevelCommunity slc = community.AddComponent<SelectLevelCommunity>();
         slc.content = communityContent;
@@ -226,6 +229,7 @@ public static class Scenes
         sm.Welcome = welcome.gameObject;
         sm.LoginButton = loginButton;
         sm.CreateAccount = createAccount;
+        sm.clickSFX = AudioClip.Create("click", 4410, 1, 44100, false);
         SelectLevel sl = menu.AddComponent<SelectLevel>();
         sl.content = content;
         sl.levs = levs;
@@ -236,7 +240,7 @@ public static class Scenes
         sl.WeightHeight = new Vector2(220f, 150f);
         PopupPanel(menu.AddComponent<Popup>(), canvas);
 
-        Wake(community, menu);
+        Wake(menu, community);
     }
     #endregion
 
@@ -270,10 +274,10 @@ public static class Scenes
         GameObject copyObj = Obj("CopyObj", null);
         GameObject centr = Obj("Centr", null);
         GameObject rama = Obj("rama", null);
-        foreach (string wall in new string[] { "Top", "Bottom", "Left", "Right" })
-        {
-            Obj(wall, rama).AddComponent<Rigidbody2D>();
-        }
+        Obj("Top", rama, new Vector3(0f, 20f, 0f)).AddComponent<Rigidbody2D>();
+        Obj("Bottom", rama, new Vector3(0f, -20f, 0f)).AddComponent<Rigidbody2D>();
+        Obj("Left", rama, new Vector3(-30f, 0f, 0f)).AddComponent<Rigidbody2D>();
+        Obj("Right", rama, new Vector3(30f, 0f, 0f)).AddComponent<Rigidbody2D>();
         GameObject player = Obj("PlayerObj", null, new Vector3(-5f, 0f, 0f));
         GameObject hel = Obj("Hel", player);
         hel.AddComponent<Rigidbody2D>();

@@ -42,7 +42,7 @@ namespace Lean
 				age = 0f;
 				moved = false;
 				Fingers.Add(finger);
-				if (OnFingerDown != null) OnFingerDown(finger);
+				Raise(OnFingerDown, finger);
 			}
 			else if (finger != null && Input.GetMouseButton(0))
 			{
@@ -51,7 +51,7 @@ namespace Lean
 				{
 					finger.ScreenPosition = pos;
 					moved |= Vector2.Distance(pos, start) > TapDistance;
-					if (OnFingerDrag != null) OnFingerDrag(finger);
+					Raise(OnFingerDrag, finger);
 				}
 			}
 			if (finger != null && (Input.GetMouseButtonUp(0) || !Input.GetMouseButton(0)))
@@ -59,11 +59,29 @@ namespace Lean
 				LeanFinger f = finger;
 				f.ScreenPosition = pos;
 				moved |= Vector2.Distance(pos, start) > TapDistance;
-				if (OnFingerUp != null) OnFingerUp(f);
-				if (!moved && age < TapTime && OnFingerTap != null) OnFingerTap(f);
+				Raise(OnFingerUp, f);
+				if (!moved && age < TapTime) Raise(OnFingerTap, f);
 				Fingers.Remove(f);
 				finger = null;
 			}
+		}
+
+		// Handlers of destroyed objects are skipped (an object destroyed without OnDisable, as by the
+		// host's Engine.Reset, stays subscribed).
+		static void Raise(Action<LeanFinger> handlers, LeanFinger f)
+		{
+			if (handlers == null) return;
+			foreach (Action<LeanFinger> h in handlers.GetInvocationList())
+			{
+				UnityEngine.Object o = h.Target as UnityEngine.Object;
+				if (ReferenceEquals(o, null) || o != null) h(f);
+			}
+		}
+
+		void OnEnable()
+		{
+			// Only one LeanTouch runs at a time: a finger left by an earlier one is gone.
+			Fingers.Clear();
 		}
 
 		void OnDisable()
