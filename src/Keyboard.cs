@@ -39,7 +39,9 @@ public class Keyboard : MonoBehaviour {
 		if (GB.keyboard_tip == "duplicate level") {
 			if (level != GB.LevelName && File.Exists(path + GB.LevelName + ".jpg")) { File.Copy(path + GB.LevelName + ".jpg", path + level + ".jpg", true); }
 			GB.LevelName = level;
-			// Save writes the current shapes under the new name.
+			// Save writes the current shapes under the new name; as before play, the selection goes
+			// back under Objects first, or Save would miss the shapes held under Centr.
+			SendMessage("cancel_select_object");
 			SendMessage("Save");
 		}
 		GB.LevelName = level;

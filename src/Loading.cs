@@ -22,6 +22,15 @@ public class Loading : MonoBehaviour
         }
     }
 
+    // The game scene holds no Draw_my to send FadeOut, so the canvas leaves once that scene is in.
+    void Update()
+    {
+        if (SceneManager.GetActiveScene().name == "game")
+        {
+            FadeOut();
+        }
+    }
+
     void FadeOut()
     {
         Destroy(transform.root.gameObject);

@@ -2153,7 +2153,7 @@ public class Draw_my : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.V))
             {
                 RageSpline[] ch = CopyObj.GetComponentsInChildren<RageSpline>(true);
-                CopyObj.transform.position = MainCamera.transform.position;
+                CopyObj.transform.position = new Vector3(MainCamera.transform.position.x, MainCamera.transform.position.y, CopyObj.transform.position.z);
                 // Paste replaces the selection with the new clones, which sit under Objects at the
                 // clipboard's world positions.
                 cancel_select_object(); 
