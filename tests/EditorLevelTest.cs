@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -154,7 +153,7 @@ public class EditorLevelTest : EngineTest
     {
         OpenLevelWithBox();
         Run("key P");
-        Assert.Equal("game", SceneManager.GetActiveScene().name);
+        Assert.Equal("game", Scene());
         byte[] json = LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(Level("t")));
         SaveClass saved = JsonUtility.FromJson<SaveClass>(System.Text.Encoding.UTF8.GetString(json));
         Assert.Equal("b", saved.obj.Single().t);
@@ -166,7 +165,7 @@ public class EditorLevelTest : EngineTest
     {
         OpenLevelWithBox();
         Run("click Button_play", "click Pause", "click Edit");
-        Assert.Equal("editor", SceneManager.GetActiveScene().name);
+        Assert.Equal("editor", Scene());
         RageSpline box = Shapes().Single();
         Assert.Equal("drag", box.tag);
         Assert.Equal(Box, Points(box));
@@ -197,7 +196,7 @@ public class EditorLevelTest : EngineTest
         Run("click KeyboardOK", "key P");
         Assert.True(Shown("KeyboardGroup"));
         Assert.Null(GB.LevelName);
-        Assert.Equal("editor", SceneManager.GetActiveScene().name);
+        Assert.Equal("editor", Scene());
         Run("type first", "click KeyboardOK");
         Assert.Equal("first", GB.LevelName);
         Assert.False(Shown("KeyboardGroup"));
@@ -246,7 +245,7 @@ public class EditorLevelTest : EngineTest
         Assert.True(File.Exists(Level("t")) && File.Exists(Level("t.jpg")));
         Run("click Button_delete", "click PopupRight");
         Assert.False(File.Exists(Level("t")) || File.Exists(Level("t.jpg")));
-        Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Assert.Equal("menu", Scene());
         Assert.Empty(Shapes());
     }
 
@@ -260,7 +259,7 @@ public class EditorLevelTest : EngineTest
         Run("click PopupRight");
         Assert.False(Shown("PopupMenu"));
         Assert.False(Camera.main.GetComponent<RapidBlurEffect>().enabled);
-        Assert.Equal("editor", SceneManager.GetActiveScene().name);
+        Assert.Equal("editor", Scene());
         Assert.Single(Shapes());
     }
 
@@ -290,7 +289,7 @@ public class EditorLevelTest : EngineTest
     {
         OpenLevelWithBox();
         Run("click Button_exit");
-        Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Assert.Equal("menu", Scene());
         Assert.DoesNotContain(Engine.SceneObjects, go => go != null && (go.name == "Objects" || go.GetComponent<RageSpline>() != null));
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -57,6 +58,24 @@ public abstract class EngineTest
         {
             Host.Command(c);
         }
+    }
+
+    /// <summary>
+    /// What the engine printed while the commands ran.
+    /// </summary>
+    protected static string Output(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try { Run(commands); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
+    protected static string Scene()
+    {
+        return SceneManager.GetActiveScene().name;
     }
 
     protected static T Find<T>(string name) where T : Component

@@ -1,22 +1,11 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 public class GameUITest : EngineTest
 {
-    static string Output(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try { Run(commands); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
-
     static GameUI OpenGame(string perehod, string login, string levelUser)
     {
         GB.Perehod = perehod;
@@ -109,7 +98,7 @@ public class GameUITest : EngineTest
 
         Camera.main.transform.position = new Vector3(0f, 0f, -7f);
         Run("click Pause", "click Restart");
-        Assert.Equal("game", SceneManager.GetActiveScene().name);
+        Assert.Equal("game", Scene());
         Assert.False(Find<GameUI>("GameUI").Dead.activeSelf);
         Assert.False(GB.dead);
         Assert.Equal(1f, Time.timeScale);
@@ -117,7 +106,7 @@ public class GameUITest : EngineTest
 
         Camera.main.transform.position = new Vector3(0f, 0f, -8f);
         Run("click Pause", "click Edit");
-        Assert.Equal("editor", SceneManager.GetActiveScene().name);
+        Assert.Equal("editor", Scene());
         Assert.Equal(-8f, SavedCamera());
         Assert.Equal("mine", GB.LevelName);
 
@@ -131,7 +120,7 @@ public class GameUITest : EngineTest
         Find<Button>("Exit").onClick.Invoke();
         Assert.Null(GB.LevelName);
         Run("wait 0.2");
-        Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Assert.Equal("menu", Scene());
         Assert.Equal(-9f, SavedCamera());
         Assert.True(kept == null);
         Assert.Equal("sam", JsonUtility.FromJson<SettingsClass>(File.ReadAllText(Path.Combine(data, "settings"))).login);

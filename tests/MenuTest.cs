@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,21 +11,6 @@ public class MenuTest : EngineTest
 {
     static readonly byte[] EmptyLevel = LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes("{}"));
     static readonly byte[] Thumbnail = new Texture2D(320, 180).EncodeToJPG();
-
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
-    }
-
-    static string Output(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try { Run(commands); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
 
     static GameObject Tile(SelectLevel list, string shownName)
     {
