@@ -4,19 +4,10 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length;
-		public int samples;
-		public int channels = 1;
-		public int frequency = 44100;
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
 			AudioClip c = new AudioClip();
 			c.name = name;
-			c.samples = lengthSamples;
-			c.channels = channels;
-			c.frequency = frequency;
-			c.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
 			return c;
 		}
 	}
@@ -26,13 +17,7 @@ namespace UnityEngine
 		float m_volume = 1f;
 		float m_pitch = 1f;
 		public AudioClip clip;
-		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		public bool isPlaying;
-		/// <summary>Not in the engine: how many times Play or PlayOneShot was called, and the last clip played.</summary>
-		public int playCount;
-		public AudioClip lastPlayed;
 
 		/// <summary>Kept within 0..1, as the engine does.</summary>
 		public float volume
@@ -51,34 +36,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = true;
-			Record(clip);
-		}
-
-		public void PlayOneShot(AudioClip oneShot)
-		{
-			Record(oneShot);
-		}
-
-		public void PlayOneShot(AudioClip oneShot, float volumeScale)
-		{
-			Record(oneShot);
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
-		}
-
-		public void Pause()
-		{
-			isPlaying = false;
-		}
-
-		void Record(AudioClip played)
-		{
-			playCount++;
-			lastPlayed = played;
-			Debug.Log("AudioSource.Play " + (played != null ? played.name : "null"));
+			Debug.Log("AudioSource.Play " + (clip != null ? clip.name : "null"));
 		}
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
-		public float depth;
 
 		/// <summary>The first active, enabled camera on an object tagged "MainCamera".</summary>
 		public static Camera main
@@ -58,11 +57,6 @@ namespace UnityEngine
 				}
 				return list.ToArray();
 			}
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
 		}
 
 		// World units per screen pixel.

@@ -38,12 +38,10 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<KeyValuePair<Object, double>> toDestroy = new List<KeyValuePair<Object, double>>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static List<string> sceneOrder = new List<string>();
 		internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-		static Dictionary<string, Object> loadedFiles = new Dictionary<string, Object>();
 		internal static List<PendingLoad> pendingLoads = new List<PendingLoad>();
 		internal static Scene activeScene;
-		internal static double time, unscaledTime;
+		internal static double time;
 		internal static int frame;
 		internal static float timeScale = 1f;
 		internal static bool prevMouse, curMouse;
@@ -56,7 +54,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = build;
 		}
 
@@ -101,7 +98,7 @@ namespace UnityEngine
 			SceneManager.ClearHandlers();
 			activeScene = default(Scene);
 			timeScale = 1f;
-			time = unscaledTime = 0;
+			time = 0;
 			QuitRequested = false;
 		}
 		static void MarkDestroyed(GameObject go)
@@ -120,7 +117,6 @@ namespace UnityEngine
 		{
 			frame++;
 			time += timeScale / 60.0;
-			unscaledTime += 1 / 60.0;
 			prevMouse = curMouse;
 			curMouse = MouseButton;
 			prevKeys = curKeys;
@@ -172,7 +168,7 @@ namespace UnityEngine
 				FlushDestroys(false);
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && go.transform.par == null && !go.keep) DestroyNow(go);
-				activeScene = new Scene(name, sceneOrder.IndexOf(name));
+				activeScene = new Scene(name);
 			}
 			scenes[name]();
 		}
@@ -543,7 +539,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		internal static Object Clone(Object original, Transform parent, bool hasPose, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original, bool hasPose, Vector3 position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -563,11 +559,6 @@ namespace UnityEngine
 			foreach (Component c in pairs) CopyFields(c, map[c], c.GetType(), map);
 
 			Transform rt = root.transform;
-			if (parent != null)
-			{
-				rt.par = parent;
-				parent.kids.Add(rt);
-			}
 			if (hasPose)
 			{
 				rt.position = position;
@@ -581,7 +572,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name, src.transform is RectTransform);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.activeSelfFlag = src.activeSelfFlag;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
@@ -689,11 +679,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.timeScale / 60f; } }
-		public static float unscaledDeltaTime { get { return 1f / 60f; } }
-		public static float time { get { return (float)Engine.time; } }
-		public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
-		public static int frameCount { get { return Engine.frame; } }
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
 	}
 
@@ -705,8 +690,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !Engine.curMouse && Engine.prevMouse; }
 		public static bool GetKey(KeyCode key) { return Engine.Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Engine.curKeys.Contains(key) && !Engine.prevKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !Engine.curKeys.Contains(key) && Engine.prevKeys.Contains(key); }
-		public static bool anyKey { get { return Engine.Keys.Count > 0 || Engine.MouseButton; } }
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? Engine.Scroll : 0f; }
 	}
 
@@ -728,15 +711,11 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
 
 	public static class Screen
 	{
-		public static int width { get { return Engine.ScreenWidth; } }
-		public static int height { get { return Engine.ScreenHeight; } }
-		public static Resolution currentResolution { get { return new Resolution { width = Engine.ScreenWidth, height = Engine.ScreenHeight, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = Engine.ScreenWidth, height = Engine.ScreenHeight }; } }
 	}
 
 	public static class Application
@@ -753,7 +732,6 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static bool isPlaying { get { return true; } }
 		public static void Quit() { Engine.QuitRequested = true; }
 	}
 
@@ -761,13 +739,7 @@ namespace UnityEngine
 	{
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.WriteLine(Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine(Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		// The exception's line goes to standard output, its stack trace to standard error.
 		public static void LogException(Exception e)
 		{
@@ -790,31 +762,22 @@ namespace UnityEngine
 		static void Put(string key, string value)
 		{
 			Dictionary<string, string> d = Load();
-			if (value == null) d.Remove(key); else d[key] = value;
+			d[key] = value;
 			File.WriteAllText(FilePath, JsonConvert.SerializeObject(d, Formatting.Indented));
 		}
-		static string Get(string key, string kind)
+		static string Get(string key)
 		{
-			return Load().TryGetValue(key, out string v) && v.StartsWith(kind) ? v.Substring(2) : null;
+			return Load().TryGetValue(key, out string v) && v.StartsWith("i:") ? v.Substring(2) : null;
 		}
 		static readonly System.Globalization.CultureInfo Inv = System.Globalization.CultureInfo.InvariantCulture;
 
-		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, "i:"); return v != null ? int.Parse(v, Inv) : defaultValue; }
+		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key); return v != null ? int.Parse(v, Inv) : defaultValue; }
 		public static void SetInt(string key, int value) { Put(key, "i:" + value.ToString(Inv)); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, "f:"); return v != null ? float.Parse(v, Inv) : defaultValue; }
-		public static void SetFloat(string key, float value) { Put(key, "f:" + value.ToString("R", Inv)); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, "s:") ?? defaultValue; }
-		public static void SetString(string key, string value) { Put(key, "s:" + value); }
-		public static bool HasKey(string key) { return Load().ContainsKey(key); }
-		public static void DeleteKey(string key) { Put(key, null); }
-		public static void DeleteAll() { File.Delete(FilePath); }
-		public static void Save() { }
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		// Registered prefabs first, else a Sprite (or its Texture2D) from ResourcesPath/<path>.png.
 		public static Object Load(string path, Type systemTypeInstance)
@@ -852,14 +815,10 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		string sceneName;
-		int index;
 
-		internal Scene(string name, int buildIndex) { sceneName = name; index = buildIndex; }
+		internal Scene(string name) { sceneName = name; }
 
 		public string name { get { return sceneName; } }
-		public int buildIndex { get { return sceneName == null ? -1 : index; } }
-		public bool isLoaded { get { return sceneName != null && sceneName == Engine.activeScene.name; } }
-		public bool IsValid() { return sceneName != null; }
 	}
 
 	public static class SceneManager
@@ -881,10 +840,9 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene() { return Engine.activeScene; }
 
 		// Takes effect at the end of the frame.
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		public static void LoadScene(string sceneName)
 		{
-			if (Engine.SceneExists(sceneName)) Engine.pendingLoads.Add(new Engine.PendingLoad { name = sceneName, mode = mode });
+			if (Engine.SceneExists(sceneName)) Engine.pendingLoads.Add(new Engine.PendingLoad { name = sceneName, mode = LoadSceneMode.Single });
 		}
 
 		// Progress is 0.9 at once; the load happens at the end of a frame once allowSceneActivation is true.

@@ -30,13 +30,8 @@ namespace UnityEngine
 			TypeNameHandling = TypeNameHandling.None
 		});
 
+		/// <summary>Floats are written so they read back exactly.</summary>
 		public static string ToJson(object obj)
-		{
-			return ToJson(obj, false);
-		}
-
-		/// <summary>Pretty output is indented by four spaces; floats are written so they read back exactly.</summary>
-		public static string ToJson(object obj, bool prettyPrint)
 		{
 			if (obj == null)
 			{
@@ -46,12 +41,6 @@ namespace UnityEngine
 			{
 				using (JsonTextWriter w = new JsonTextWriter(sw))
 				{
-					if (prettyPrint)
-					{
-						w.Formatting = Formatting.Indented;
-						w.Indentation = 4;
-						w.IndentChar = ' ';
-					}
 					serializer.Serialize(w, obj);
 				}
 				return sw.ToString();
@@ -60,18 +49,13 @@ namespace UnityEngine
 
 		public static T FromJson<T>(string json)
 		{
-			return (T)FromJson(json, typeof(T));
-		}
-
-		public static object FromJson(string json, Type type)
-		{
 			if (string.IsNullOrEmpty(json))
 			{
-				return type.IsValueType ? Activator.CreateInstance(type) : null;
+				return default(T);
 			}
-			object obj = EngineContractResolver.NewInstance(type);
+			object obj = EngineContractResolver.NewInstance(typeof(T));
 			Populate(json, obj);
-			return obj;
+			return (T)obj;
 		}
 
 		/// <summary>Sets the fields the text names; fields it lacks keep their values.</summary>

@@ -39,34 +39,14 @@ namespace UnityEngine
 
 		// Destroy takes effect at the end of the frame (after t seconds of game time when given).
 		public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component c ? c.gameObject : target as GameObject;
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, default(Vector3), default(Quaternion)); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, default(Vector3), default(Quaternion)); }
-
-		// Components on objects active in the hierarchy, in object creation order.
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> list = new List<T>();
-			foreach (GameObject go in Engine.objects)
-			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (go is T g) list.Add(g);
-				foreach (Component c in go.components) if (c is T t && !c.destroyed) list.Add(t);
-			}
-			return list.ToArray();
-		}
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, false, default(Vector3), default(Quaternion)); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, true, position, rotation); }
 	}
 
 	public sealed class GameObject : Object
@@ -79,10 +59,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-		{
-			foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-		}
 		internal GameObject(string name, bool rect)
 		{
 			this.name = name;
@@ -92,11 +68,8 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public int layer { get; set; }
-		public bool CompareTag(string t) { return tagName == t; }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy
 		{
@@ -133,11 +106,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (c is T t && !c.destroyed) return t;
 			return default(T);
 		}
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -162,20 +130,9 @@ namespace UnityEngine
 			foreach (Component c in go.components) if (c is T t && !c.destroyed) list.Add(t);
 			foreach (Transform ch in go.transform.kids.ToArray()) Collect(ch.go, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.par)
-			{
-				T c = t.go.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, false, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options); }
 
 		// Active objects only, in creation order; "a/b" looks up child b of a root object a.
 		public static GameObject Find(string name)
@@ -203,11 +160,6 @@ namespace UnityEngine
 				if (!go.destroyed && go.tagName == tag && go.activeInHierarchy) list.Add(go);
 			return list.ToArray();
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	public class Component : Object
@@ -218,19 +170,13 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.CompareTag(t); }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -263,17 +209,8 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.stack.Count > 0 && c.stack.ToArray()[c.stack.Count - 1] == routine) c.done = true;
-		}
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -287,7 +224,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -302,24 +238,18 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = lr * Vector3.Scale(ls, p) + lp;
 			return par == null ? v : par.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = par == null ? p : par.InverseTransformPoint(p);
 			v = Quaternion.Inverse(lr) * (v - lp);
 			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
@@ -345,8 +275,6 @@ namespace UnityEngine
 
 		public Transform root { get { return par == null ? this : par.root; } }
 		public int childCount { get { return kids.Count; } }
-		public Transform GetChild(int index) { return kids[index]; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
 
 		// Children by name; "a/b" descends.
 		public Transform Find(string n)
@@ -388,6 +316,5 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 	}
 }

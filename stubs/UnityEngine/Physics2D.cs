@@ -7,20 +7,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
-		public Vector2 normal;
-		public float distance;
-		public float fraction;
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
-
-		public Rigidbody2D rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
 	}
 
 	public static class Physics2D
@@ -28,26 +14,15 @@ namespace UnityEngine
 		/// <summary>The nearest collider (lowest z) under the ray's x,y; collider is null on a miss.</summary>
 		public static RaycastHit2D GetRayIntersection(Ray ray)
 		{
-			return GetRayIntersection(ray, float.PositiveInfinity);
-		}
-
-		public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
-		{
-			RaycastHit2D[] hits = GetRayIntersectionAll(ray, distance);
+			RaycastHit2D[] hits = GetRayIntersectionAll(ray);
 			return hits.Length > 0 ? hits[0] : new RaycastHit2D();
-		}
-
-		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray)
-		{
-			return GetRayIntersectionAll(ray, float.PositiveInfinity);
 		}
 
 		/// <summary>
 		/// Every active, enabled 2D collider whose shape holds the point where the ray meets the
-		/// collider's z plane, nearest first (lowest z; creation order between equals). A finite distance
-		/// also drops colliders behind the ray's origin or farther than distance along it.
+		/// collider's z plane, nearest first (lowest z; creation order between equals).
 		/// </summary>
-		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
+		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray)
 		{
 			List<RaycastHit2D> hits = new List<RaycastHit2D>();
 			Vector3 o = ray.origin;
@@ -74,18 +49,11 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					if (!float.IsPositiveInfinity(distance) && (t < 0f || t > distance))
-					{
-						continue;
-					}
 					Vector2 p = new Vector2(o.x + d.x * t, o.y + d.y * t);
 					if (col.OverlapPoint(p))
 					{
 						RaycastHit2D hit = new RaycastHit2D();
 						hit.collider = col;
-						hit.point = p;
-						hit.distance = t;
-						hit.fraction = float.IsPositiveInfinity(distance) || distance == 0f ? 0f : t / distance;
 						hits.Add(hit);
 					}
 				}
@@ -112,19 +80,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
-
-		public Rigidbody2D attachedRigidbody
-		{
-			get { return GetComponent<Rigidbody2D>(); }
-		}
-
-		/// <summary>World-space box around the collider.</summary>
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform.position, Vector3.zero); }
-		}
-
 		/// <summary>Whether the world point (x,y) lies inside the collider's shape.</summary>
 		public virtual bool OverlapPoint(Vector2 point)
 		{
@@ -132,86 +87,40 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>One or more closed paths of points in the object's local space.</summary>
+	/// <summary>A closed path of points in the object's local space.</summary>
 	public class PolygonCollider2D : Collider2D
 	{
-		Vector2[][] paths = new Vector2[][] { new Vector2[0] };
+		Vector2[] path = new Vector2[0];
 
-		/// <summary>The first path, copied in and out.</summary>
+		/// <summary>Copied in and out.</summary>
 		public Vector2[] points
 		{
-			get { return GetPath(0); }
-			set { SetPath(0, value); }
+			get { return (Vector2[])path.Clone(); }
+			set { path = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
 		}
 
-		public int pathCount
-		{
-			get { return paths.Length; }
-			set
-			{
-				int n = Mathf.Max(0, value);
-				Vector2[][] np = new Vector2[n][];
-				for (int i = 0; i < n; i++)
-				{
-					np[i] = i < paths.Length ? paths[i] : new Vector2[0];
-				}
-				paths = np;
-			}
-		}
-
-		public Vector2[] GetPath(int index)
-		{
-			if (index < 0 || index >= paths.Length)
-			{
-				return new Vector2[0];
-			}
-			return (Vector2[])paths[index].Clone();
-		}
-
-		public void SetPath(int index, Vector2[] points)
-		{
-			if (index >= paths.Length)
-			{
-				pathCount = index + 1;
-			}
-			paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
-		}
-
-		public int GetTotalPointCount()
-		{
-			int n = 0;
-			foreach (Vector2[] p in paths)
-			{
-				n += p.Length;
-			}
-			return n;
-		}
-
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
 				Transform t = transform;
 				bool any = false;
 				float minX = 0f, minY = 0f, maxX = 0f, maxY = 0f;
-				foreach (Vector2[] path in paths)
+				foreach (Vector2 lp in path)
 				{
-					foreach (Vector2 lp in path)
+					Vector3 w = t.TransformPoint(new Vector3(lp.x, lp.y, 0f));
+					if (!any)
 					{
-						Vector3 w = t.TransformPoint(new Vector3(lp.x, lp.y, 0f));
-						if (!any)
-						{
-							minX = maxX = w.x;
-							minY = maxY = w.y;
-							any = true;
-						}
-						else
-						{
-							minX = Mathf.Min(minX, w.x);
-							maxX = Mathf.Max(maxX, w.x);
-							minY = Mathf.Min(minY, w.y);
-							maxY = Mathf.Max(maxY, w.y);
-						}
+						minX = maxX = w.x;
+						minY = maxY = w.y;
+						any = true;
+					}
+					else
+					{
+						minX = Mathf.Min(minX, w.x);
+						maxX = Mathf.Max(maxX, w.x);
+						minY = Mathf.Min(minY, w.y);
+						maxY = Mathf.Max(maxY, w.y);
 					}
 				}
 				if (!any)
@@ -222,32 +131,29 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Even-odd test over all paths, so a path inside another makes a hole.</summary>
+		/// <summary>Even-odd test over the path.</summary>
 		public override bool OverlapPoint(Vector2 point)
 		{
 			Transform t = transform;
 			bool inside = false;
-			foreach (Vector2[] path in paths)
+			int n = path.Length;
+			if (n < 3)
 			{
-				int n = path.Length;
-				if (n < 3)
+				return false;
+			}
+			Vector3[] w = new Vector3[n];
+			for (int i = 0; i < n; i++)
+			{
+				w[i] = t.TransformPoint(new Vector3(path[i].x, path[i].y, 0f));
+			}
+			for (int i = 0, j = n - 1; i < n; j = i++)
+			{
+				if ((w[i].y > point.y) != (w[j].y > point.y))
 				{
-					continue;
-				}
-				Vector3[] w = new Vector3[n];
-				for (int i = 0; i < n; i++)
-				{
-					w[i] = t.TransformPoint(new Vector3(path[i].x, path[i].y, 0f));
-				}
-				for (int i = 0, j = n - 1; i < n; j = i++)
-				{
-					if ((w[i].y > point.y) != (w[j].y > point.y))
+					float x = w[j].x + (point.y - w[j].y) * (w[i].x - w[j].x) / (w[i].y - w[j].y);
+					if (point.x < x)
 					{
-						float x = w[j].x + (point.y - w[j].y) * (w[i].x - w[j].x) / (w[i].y - w[j].y);
-						if (point.x < x)
-						{
-							inside = !inside;
-						}
+						inside = !inside;
 					}
 				}
 			}
@@ -266,14 +172,6 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-		public float mass = 1f;
-		public float gravityScale = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
-		public Vector2 velocity;
-		public float angularVelocity;
-		public bool simulated = true;
-		public bool freezeRotation;
 
 		public bool isKinematic
 		{
@@ -284,44 +182,23 @@ namespace UnityEngine
 
 	public struct JointMotor2D
 	{
-		public float motorSpeed;
-		public float maxMotorTorque;
 	}
 
 	public class Joint2D : Behaviour
 	{
-		public Rigidbody2D connectedBody;
-		public bool enableCollision;
-		public float breakForce = float.PositiveInfinity;
-		public float breakTorque = float.PositiveInfinity;
-
-		public Rigidbody2D attachedRigidbody
-		{
-			get { return GetComponent<Rigidbody2D>(); }
-		}
 	}
 
 	public class AnchoredJoint2D : Joint2D
 	{
-		public Vector2 anchor;
-		public Vector2 connectedAnchor;
-		public bool autoConfigureConnectedAnchor = true;
 	}
 
 	public class HingeJoint2D : AnchoredJoint2D
 	{
-		public bool useMotor;
-		public bool useLimits;
-		public JointMotor2D motor;
 	}
 
 	public class TargetJoint2D : Joint2D
 	{
-		public Vector2 anchor;
 		public Vector2 target;
-		public bool autoConfigureTarget = true;
 		public float maxForce = 1000f;
-		public float dampingRatio = 1f;
-		public float frequency = 5f;
 	}
 }

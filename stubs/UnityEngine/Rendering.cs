@@ -28,48 +28,30 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A shader plus the named colours, numbers and textures set on it.</summary>
+	/// <summary>The named colours and numbers set on a material.</summary>
 	public class Material : Object
 	{
-		public Shader shader;
-		public int renderQueue = -1;
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		// The renderer or graphic whose own instance this is (see Renderer.material).
 		internal object owner;
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 			name = "";
 		}
 
 		public Material(Material source)
 		{
-			shader = source.shader;
 			name = source.name;
-			renderQueue = source.renderQueue;
 			colors = new Dictionary<string, Color>(source.colors);
 			floats = new Dictionary<string, float>(source.floats);
-			textures = new Dictionary<string, Texture>(source.textures);
 		}
 
 		public Color color
 		{
 			get { return GetColor("_Color"); }
 			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
-		public bool HasProperty(string name)
-		{
-			return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name);
 		}
 
 		public void SetColor(string name, Color value)
@@ -83,36 +65,9 @@ namespace UnityEngine
 			return colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f);
 		}
 
-		public void SetFloat(string name, float value)
-		{
-			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			float f;
-			return floats.TryGetValue(name, out f) ? f : 0f;
-		}
-
 		public void SetInt(string name, int value)
 		{
 			floats[name] = value;
-		}
-
-		public int GetInt(string name)
-		{
-			return (int)GetFloat(name);
-		}
-
-		public void SetTexture(string name, Texture value)
-		{
-			textures[name] = value;
-		}
-
-		public Texture GetTexture(string name)
-		{
-			Texture t;
-			return textures.TryGetValue(name, out t) ? t : null;
 		}
 
 		// A copy that belongs to one renderer or graphic, named like the engine's instances.
@@ -127,18 +82,14 @@ namespace UnityEngine
 
 	public struct BoneWeight
 	{
-		public float weight0, weight1, weight2, weight3;
-		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
+		public float weight0;
+		public int boneIndex0;
 	}
 
 	public class Mesh : Object
 	{
 		Vector3[] m_vertices = new Vector3[0];
 		int[] m_triangles = new int[0];
-		Vector2[] m_uv = new Vector2[0];
-		Vector2[] m_uv2 = new Vector2[0];
-		Vector3[] m_normals = new Vector3[0];
-		Color[] m_colors = new Color[0];
 		BoneWeight[] m_boneWeights = new BoneWeight[0];
 		Bounds m_bounds;
 		// The mesh filter whose own copy this is (see MeshFilter.mesh).
@@ -155,10 +106,6 @@ namespace UnityEngine
 			m.name = name;
 			m.m_vertices = (Vector3[])m_vertices.Clone();
 			m.m_triangles = (int[])m_triangles.Clone();
-			m.m_uv = (Vector2[])m_uv.Clone();
-			m.m_uv2 = (Vector2[])m_uv2.Clone();
-			m.m_normals = (Vector3[])m_normals.Clone();
-			m.m_colors = (Color[])m_colors.Clone();
 			m.m_boneWeights = (BoneWeight[])m_boneWeights.Clone();
 			m.m_bounds = m_bounds;
 			return m;
@@ -176,61 +123,10 @@ namespace UnityEngine
 			set { m_vertices = CopyOf(value); RecalculateBounds(); }
 		}
 
-		public int vertexCount
-		{
-			get { return m_vertices.Length; }
-		}
-
 		public int[] triangles
 		{
 			get { return CopyOf(m_triangles); }
 			set { m_triangles = CopyOf(value); RecalculateBounds(); }
-		}
-
-		public Vector2[] uv
-		{
-			get { return CopyOf(m_uv); }
-			set { m_uv = CopyOf(value); }
-		}
-
-		public Vector2[] uv2
-		{
-			get { return CopyOf(m_uv2); }
-			set { m_uv2 = CopyOf(value); }
-		}
-
-		public Vector3[] normals
-		{
-			get { return CopyOf(m_normals); }
-			set { m_normals = CopyOf(value); }
-		}
-
-		public Color[] colors
-		{
-			get { return CopyOf(m_colors); }
-			set { m_colors = CopyOf(value); }
-		}
-
-		public Color32[] colors32
-		{
-			get
-			{
-				Color32[] c = new Color32[m_colors.Length];
-				for (int i = 0; i < c.Length; i++)
-				{
-					c[i] = m_colors[i];
-				}
-				return c;
-			}
-			set
-			{
-				Color[] c = new Color[value == null ? 0 : value.Length];
-				for (int i = 0; i < c.Length; i++)
-				{
-					c[i] = value[i];
-				}
-				m_colors = c;
-			}
 		}
 
 		public BoneWeight[] boneWeights
@@ -245,72 +141,10 @@ namespace UnityEngine
 			set { m_bounds = value; }
 		}
 
-		public void SetVertices(List<Vector3> inVertices)
-		{
-			vertices = inVertices.ToArray();
-		}
-
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			this.triangles = triangles;
-		}
-
-		public void SetTriangles(List<int> triangles, int submesh)
-		{
-			this.triangles = triangles.ToArray();
-		}
-
-		public void SetUVs(int channel, List<Vector2> uvs)
-		{
-			if (channel == 0)
-			{
-				uv = uvs.ToArray();
-			}
-			else if (channel == 1)
-			{
-				uv2 = uvs.ToArray();
-			}
-		}
-
-		public void SetColors(List<Color> inColors)
-		{
-			colors = inColors.ToArray();
-		}
-
-		public void Clear()
-		{
-			m_vertices = new Vector3[0];
-			m_triangles = new int[0];
-			m_uv = new Vector2[0];
-			m_uv2 = new Vector2[0];
-			m_normals = new Vector3[0];
-			m_colors = new Color[0];
-			m_boneWeights = new BoneWeight[0];
-			m_bounds = new Bounds(Vector3.zero, Vector3.zero);
-		}
-
 		/// <summary>The box around all vertices, in the mesh's own space.</summary>
 		public void RecalculateBounds()
 		{
 			m_bounds = BoxAround(m_vertices);
-		}
-
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[m_vertices.Length];
-			for (int i = 0; i < n.Length; i++)
-			{
-				n[i] = new Vector3(0f, 0f, -1f);
-			}
-			m_normals = n;
-		}
-
-		public void RecalculateTangents()
-		{
-		}
-
-		public void MarkDynamic()
-		{
 		}
 
 		internal static Bounds BoxAround(IList<Vector3> points)
@@ -378,17 +212,11 @@ namespace UnityEngine
 		Material m_material;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public int sortingLayerID;
 
 		public bool enabled
 		{
 			get { return m_enabled; }
 			set { m_enabled = value; }
-		}
-
-		public bool isVisible
-		{
-			get { return m_enabled && gameObject.activeInHierarchy; }
 		}
 
 		/// <summary>
@@ -413,24 +241,6 @@ namespace UnityEngine
 					value.owner = this;
 				}
 			}
-		}
-
-		public Material sharedMaterial
-		{
-			get { return m_material; }
-			set { m_material = value; }
-		}
-
-		public Material[] materials
-		{
-			get { return new Material[] { material }; }
-			set { material = value != null && value.Length > 0 ? value[0] : null; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return m_material == null ? new Material[0] : new Material[] { m_material }; }
-			set { m_material = value != null && value.Length > 0 ? value[0] : null; }
 		}
 
 		/// <summary>World-space box: the mesh's box with its 8 corners put through the transform.</summary>
@@ -469,8 +279,6 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
-		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
 
 		public override Bounds bounds
 		{
@@ -488,9 +296,7 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public Color endColor = Color.white;
 		public bool useWorldSpace = true;
-		public bool loop;
 		public int numCapVertices;
-		public int numCornerVertices;
 
 		/// <summary>Growing keeps the points there are and adds zero points; shrinking drops the last ones.</summary>
 		public int positionCount
@@ -515,34 +321,6 @@ namespace UnityEngine
 				return;
 			}
 			positions[index] = position;
-		}
-
-		public Vector3 GetPosition(int index)
-		{
-			if (index < 0 || index >= positions.Length)
-			{
-				Debug.LogError("LineRenderer.GetPosition index out of bounds!");
-				return Vector3.zero;
-			}
-			return positions[index];
-		}
-
-		public void SetPositions(Vector3[] newPositions)
-		{
-			for (int i = 0; i < newPositions.Length && i < positions.Length; i++)
-			{
-				positions[i] = newPositions[i];
-			}
-		}
-
-		public int GetPositions(Vector3[] dest)
-		{
-			int n = Mathf.Min(dest.Length, positions.Length);
-			for (int i = 0; i < n; i++)
-			{
-				dest[i] = positions[i];
-			}
-			return n;
 		}
 
 		/// <summary>The box around the points, in world space.</summary>
@@ -578,45 +356,24 @@ namespace UnityEngine
 		BGRA32 = 14
 	}
 
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
-	}
-
-	public enum TextureWrapMode
-	{
-		Repeat = 0,
-		Clamp = 1
-	}
-
 	public class Texture : Object
 	{
 		protected int m_width, m_height;
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
 
-		public virtual int width
+		public int width
 		{
 			get { return m_width; }
-			set { m_width = value; }
 		}
 
-		public virtual int height
+		public int height
 		{
 			get { return m_height; }
-			set { m_height = value; }
 		}
 	}
 
-	/// <summary>
-	/// Pixels kept as RGBA bytes, rows from the bottom up like the engine's (GetPixel(0,0) is the
-	/// bottom-left pixel).
-	/// </summary>
+	/// <summary>Pixels kept as RGBA bytes, rows from the bottom up like the engine's.</summary>
 	public class Texture2D : Texture
 	{
-		public TextureFormat format = TextureFormat.RGBA32;
 		byte[] pixels;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
@@ -626,7 +383,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			name = "";
-			format = textureFormat;
 			Resize(width, height);
 		}
 
@@ -635,30 +391,6 @@ namespace UnityEngine
 			m_width = Mathf.Max(0, w);
 			m_height = Mathf.Max(0, h);
 			pixels = new byte[m_width * m_height * 4];
-		}
-
-		public override int width
-		{
-			get { return m_width; }
-			set { }
-		}
-
-		public override int height
-		{
-			get { return m_height; }
-			set { }
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, m_width - 1);
-			y = Mathf.Clamp(y, 0, m_height - 1);
-			if (m_width == 0 || m_height == 0)
-			{
-				return new Color(0f, 0f, 0f, 0f);
-			}
-			int i = (y * m_width + x) * 4;
-			return new Color32(pixels[i], pixels[i + 1], pixels[i + 2], pixels[i + 3]);
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -673,35 +405,6 @@ namespace UnityEngine
 			pixels[i + 1] = c.g;
 			pixels[i + 2] = c.b;
 			pixels[i + 3] = c.a;
-		}
-
-		public Color[] GetPixels()
-		{
-			Color[] c = new Color[m_width * m_height];
-			for (int y = 0; y < m_height; y++)
-			{
-				for (int x = 0; x < m_width; x++)
-				{
-					c[y * m_width + x] = GetPixel(x, y);
-				}
-			}
-			return c;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_width * m_height; i++)
-			{
-				SetPixel(i % m_width, i / m_width, colors[i]);
-			}
-		}
-
-		public void Apply()
-		{
-		}
-
-		public void Apply(bool updateMipmaps)
-		{
 		}
 
 		/// <summary>
@@ -720,11 +423,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-		{
-			ReadPixels(source, destX, destY);
-		}
-
 		// RGBA rows from the top down, as image files store them.
 		byte[] TopDown()
 		{
@@ -739,23 +437,9 @@ namespace UnityEngine
 
 		public byte[] EncodeToJPG()
 		{
-			return EncodeToJPG(75);
-		}
-
-		public byte[] EncodeToJPG(int quality)
-		{
 			using (MemoryStream ms = new MemoryStream())
 			{
-				new StbImageWriteSharp.ImageWriter().WriteJpg(TopDown(), m_width, m_height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
-				return ms.ToArray();
-			}
-		}
-
-		public byte[] EncodeToPNG()
-		{
-			using (MemoryStream ms = new MemoryStream())
-			{
-				new StbImageWriteSharp.ImageWriter().WritePng(TopDown(), m_width, m_height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
+				new StbImageWriteSharp.ImageWriter().WriteJpg(TopDown(), m_width, m_height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, 75);
 				return ms.ToArray();
 			}
 		}
@@ -788,17 +472,10 @@ namespace UnityEngine
 			}
 			return true;
 		}
-
-		public bool LoadImage(byte[] data, bool markNonReadable)
-		{
-			return LoadImage(data);
-		}
 	}
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-
 		/// <summary>The render texture that ReadPixels copies from; null means the screen.</summary>
 		public static RenderTexture active;
 
@@ -807,34 +484,15 @@ namespace UnityEngine
 			name = "";
 			m_width = width;
 			m_height = height;
-			this.depth = depth;
-		}
-
-		public bool Create()
-		{
-			return true;
-		}
-
-		public void Release()
-		{
 		}
 	}
 
 	public class Sprite : Object
 	{
 		public Texture2D texture;
-		public Rect rect;
-		/// <summary>In pixels from the rectangle's bottom-left corner, like the engine's.</summary>
-		public Vector2 pivot;
-		public float pixelsPerUnit = 100f;
 
+		/// <summary>Null when there is no texture.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return Create(texture, rect, pivot, 100f);
-		}
-
-		/// <summary>pivot is relative to the rectangle (0..1); null when there is no texture.</summary>
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			if (texture == null)
 			{
@@ -844,20 +502,7 @@ namespace UnityEngine
 			Sprite s = new Sprite();
 			s.name = texture.name;
 			s.texture = texture;
-			s.rect = rect;
-			s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-			s.pixelsPerUnit = pixelsPerUnit;
 			return s;
-		}
-
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-				Vector3 center = new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f);
-				return new Bounds(center, size);
-			}
 		}
 	}
 }

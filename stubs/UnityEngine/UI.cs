@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UI system (UnityEngine.UI), its events (UnityEngine.Events) and the
-// event system's namespace (UnityEngine.EventSystems). Nothing is drawn or laid out; buttons, sliders
-// and input fields keep their values and call their listeners.
+// event system's namespace (UnityEngine.EventSystems). Nothing is drawn or laid out; buttons and sliders
+// call their listeners, and every control keeps its values.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -17,16 +17,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			calls.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls.Clear();
 		}
 
 		public void Invoke()
@@ -48,16 +38,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (UnityAction<T0> call in calls.ToArray())
@@ -70,17 +50,6 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-	/// <summary>Placeholder: the pointer is never over a UI element.</summary>
-	public class EventSystem : MonoBehaviour
-	{
-		public static EventSystem current;
-
-		public bool IsPointerOverGameObject()
-		{
-			return false;
-		}
-	}
-
 	public class UIBehaviour : MonoBehaviour
 	{
 	}
@@ -96,10 +65,6 @@ namespace UnityEngine.UI
 		public Color normalColor;
 		public Color highlightedColor;
 		public Color pressedColor;
-		public Color selectedColor;
-		public Color disabledColor;
-		public float colorMultiplier;
-		public float fadeDuration;
 
 		public static ColorBlock defaultColorBlock
 		{
@@ -109,10 +74,6 @@ namespace UnityEngine.UI
 				c.normalColor = new Color32(255, 255, 255, 255);
 				c.highlightedColor = new Color32(245, 245, 245, 255);
 				c.pressedColor = new Color32(200, 200, 200, 255);
-				c.selectedColor = new Color32(245, 245, 245, 255);
-				c.disabledColor = new Color32(200, 200, 200, 128);
-				c.colorMultiplier = 1f;
-				c.fadeDuration = 0.1f;
 				return c;
 			}
 		}
@@ -120,18 +81,8 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour
 	{
-		public bool interactable = true;
 		public ColorBlock colors = ColorBlock.defaultColorBlock;
 		public Graphic targetGraphic;
-
-		public bool IsInteractable()
-		{
-			return interactable;
-		}
-
-		public virtual void Select()
-		{
-		}
 	}
 
 	public class Button : Selectable
@@ -146,7 +97,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		Material m_material;
 
 		/// <summary>This graphic's own material: made on the first read (a copy of one it doesn't own).</summary>
@@ -171,21 +121,14 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 	}
 
 	public class Slider : Selectable
@@ -208,7 +151,7 @@ namespace UnityEngine.UI
 				if (m_minValue != value)
 				{
 					m_minValue = value;
-					Set(m_value, true);
+					Set(m_value);
 				}
 			}
 		}
@@ -222,7 +165,7 @@ namespace UnityEngine.UI
 				if (m_maxValue != value)
 				{
 					m_maxValue = value;
-					Set(m_value, true);
+					Set(m_value);
 				}
 			}
 		}
@@ -235,7 +178,7 @@ namespace UnityEngine.UI
 				if (m_wholeNumbers != value)
 				{
 					m_wholeNumbers = value;
-					Set(m_value, true);
+					Set(m_value);
 				}
 			}
 		}
@@ -244,21 +187,10 @@ namespace UnityEngine.UI
 		public float value
 		{
 			get { return m_wholeNumbers ? Mathf.Round(m_value) : m_value; }
-			set { Set(value, true); }
+			set { Set(value); }
 		}
 
-		public float normalizedValue
-		{
-			get { return m_maxValue == m_minValue ? 0f : Mathf.Clamp01((value - m_minValue) / (m_maxValue - m_minValue)); }
-			set { this.value = Mathf.Lerp(m_minValue, m_maxValue, value); }
-		}
-
-		public void SetValueWithoutNotify(float input)
-		{
-			Set(input, false);
-		}
-
-		void Set(float input, bool sendCallback)
+		void Set(float input)
 		{
 			float v = Mathf.Clamp(input, Mathf.Min(m_minValue, m_maxValue), Mathf.Max(m_minValue, m_maxValue));
 			if (m_wholeNumbers)
@@ -270,68 +202,18 @@ namespace UnityEngine.UI
 				return;
 			}
 			m_value = v;
-			if (sendCallback)
-			{
-				onValueChanged.Invoke(v);
-			}
+			onValueChanged.Invoke(v);
 		}
 	}
 
 	public class InputField : Selectable
 	{
-		public class SubmitEvent : UnityEvent<string>
-		{
-		}
-
-		public class OnChangeEvent : UnityEvent<string>
-		{
-		}
-
 		string m_text = "";
-		public int characterLimit;
-		public Text textComponent;
-		public Graphic placeholder;
-		public SubmitEvent onEndEdit = new SubmitEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		public bool isFocused;
 
-		/// <summary>onValueChanged fires when the text changes (cut to characterLimit when that is set).</summary>
 		public string text
 		{
 			get { return m_text; }
-			set
-			{
-				string t = value ?? "";
-				if (characterLimit > 0 && t.Length > characterLimit)
-				{
-					t = t.Substring(0, characterLimit);
-				}
-				if (t == m_text)
-				{
-					return;
-				}
-				m_text = t;
-				if (textComponent != null)
-				{
-					textComponent.text = t;
-				}
-				onValueChanged.Invoke(t);
-			}
-		}
-
-		public void ActivateInputField()
-		{
-			isFocused = true;
-		}
-
-		public void DeactivateInputField()
-		{
-			isFocused = false;
-		}
-
-		public override void Select()
-		{
-			isFocused = true;
+			set { m_text = value ?? ""; }
 		}
 	}
 }

@@ -10,47 +10,29 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		// One client per proxy setting ("" for none), kept for the whole run.
 		static readonly Dictionary<string, HttpClient> clients = new Dictionary<string, HttpClient>();
 
-		readonly string m_url;
 		byte[] m_bytes = new byte[0];
 		string m_error;
-		Dictionary<string, string> m_headers = new Dictionary<string, string>();
 
-		public WWW(string url) : this(url, null)
+		public WWW(string url)
 		{
-		}
-
-		/// <summary>With postData the request is a POST of those bytes.</summary>
-		public WWW(string url, byte[] postData)
-		{
-			m_url = url;
 			if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 			{
 				ReadFile(url);
 			}
 			else
 			{
-				Request(url, postData);
+				Request(url);
 			}
-		}
-
-		public string url
-		{
-			get { return m_url; }
 		}
 
 		public bool isDone
 		{
 			get { return true; }
-		}
-
-		public float progress
-		{
-			get { return 1f; }
 		}
 
 		/// <summary>Null when the request succeeded, otherwise a reason such as "404 Not Found".</summary>
@@ -65,11 +47,6 @@ namespace UnityEngine
 			get { return m_bytes; }
 		}
 
-		public int bytesDownloaded
-		{
-			get { return m_bytes.Length; }
-		}
-
 		public string text
 		{
 			get
@@ -77,11 +54,6 @@ namespace UnityEngine
 				int start = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
 				return Encoding.UTF8.GetString(m_bytes, start, m_bytes.Length - start);
 			}
-		}
-
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return m_headers; }
 		}
 
 		/// <summary>
@@ -99,18 +71,6 @@ namespace UnityEngine
 				}
 				return t;
 			}
-		}
-
-		public void LoadImageIntoTexture(Texture2D tex)
-		{
-			if (tex != null)
-			{
-				tex.LoadImage(m_bytes);
-			}
-		}
-
-		public void Dispose()
-		{
 		}
 
 		void ReadFile(string fileUrl)
@@ -175,27 +135,13 @@ namespace UnityEngine
 			return System.Text.RegularExpressions.Regex.Replace(resp.StatusCode.ToString(), "(?<=[a-z])(?=[A-Z])", " ");
 		}
 
-		void Request(string requestUrl, byte[] postData)
+		void Request(string requestUrl)
 		{
 			try
 			{
-				HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, requestUrl);
-				if (postData != null)
-				{
-					req.Content = new ByteArrayContent(postData);
-					req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-				}
+				HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, requestUrl);
 				using (HttpResponseMessage resp = Client().Send(req))
 				{
-					m_headers["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> hd in resp.Headers)
-					{
-						m_headers[hd.Key.ToUpperInvariant()] = string.Join(", ", hd.Value);
-					}
-					foreach (KeyValuePair<string, IEnumerable<string>> hd in resp.Content.Headers)
-					{
-						m_headers[hd.Key.ToUpperInvariant()] = string.Join(", ", hd.Value);
-					}
 					using (MemoryStream ms = new MemoryStream())
 					{
 						resp.Content.ReadAsStream().CopyTo(ms);
