@@ -298,7 +298,7 @@ public static class Host
     /// </summary>
     static void Show()
     {
-        Console.WriteLine("scene " + Scenes.Current);
+        Console.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         foreach (GameObject go in Active())
         {
             StringBuilder sb = new StringBuilder();

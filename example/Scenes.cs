@@ -10,16 +10,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    /// <summary>
-    /// The name of the scene whose builder ran last.
-    /// </summary>
-    public static string Current;
-
     public static void Register()
     {
-        Engine.RegisterScene("menu", () => { Current = "menu"; BuildMenu(); });
-        Engine.RegisterScene("editor", () => { Current = "editor"; BuildEditor(); });
-        Engine.RegisterScene("game", () => { Current = "game"; BuildGame(); });
+        Engine.RegisterScene("menu", BuildMenu);
+        Engine.RegisterScene("editor", BuildEditor);
+        Engine.RegisterScene("game", BuildGame);
         Engine.RegisterPrefab("Sprites/LevelSelect", LevelSelectPrefab());
         Engine.RegisterPrefab("Sprites/LevelStr", LevelStrPrefab());
         Engine.RegisterPrefab("Sprites/CanvasLoading", CanvasLoadingPrefab());
