@@ -162,6 +162,7 @@ public static class Scenes
         GameObject mainScene = Ui("MainScene", canvas);
         mainScene.AddComponent<Animator>();
         Button[] mainButtons = Btns(mainScene, "Editor", "Community", "Create", "Exit");
+        Button options = Btn("Options", mainScene, "Options");
 
         // The level list opens when Editor or Community is clicked.
         GameObject selectEditor = Ui("SelectEditor", canvas);
@@ -186,6 +187,7 @@ public static class Scenes
         GameObject loginMenu = Ui("LoginMenu", canvas);
         Text welcome = Txt("Welcome", loginMenu, "");
         welcome.gameObject.SetActive(false);
+        Button logout = Btn("Logout", welcome.gameObject, "Logout");
         GameObject loginButton = Btn("LoginButton", loginMenu, "Login").gameObject;
         GameObject createAccount = Btn("CreateAccount", loginMenu, "Create account").gameObject;
         GameObject helpButtons = Ui("HelpButtons", canvas);
@@ -225,6 +227,11 @@ public static class Scenes
         sm.LoginButton = loginButton;
         sm.CreateAccount = createAccount;
         sm.clickSFX = AudioClip.Create("click", 4410, 1, 44100, false);
+        // The buttons that call the menu's public methods.
+        loginButton.GetComponent<Button>().onClick.AddListener(sm.Login_show);
+        createAccount.GetComponent<Button>().onClick.AddListener(sm.Register_show);
+        logout.onClick.AddListener(sm.Logout);
+        options.onClick.AddListener(sm.Options);
         SelectLevel sl = menu.AddComponent<SelectLevel>();
         sl.content = content;
         sl.levs = levs;
@@ -249,9 +256,11 @@ public static class Scenes
         GameObject camObj = Holder("Main Camera", null);
         Camera cam = MainCamera(camObj, 10f);
         camObj.AddComponent<Settings>();
+        // SliderColor starts before Draw_my, so the swatch that Draw_my.Start sets (a new level's
+        // grey, or the colour of the level it loads) is not painted over by the sliders' first value.
+        SliderColor sc = camObj.AddComponent<SliderColor>();
         Draw_my dm = camObj.AddComponent<Draw_my>();
         camObj.AddComponent<RapidBlurEffect>().enabled = false;
-        SliderColor sc = camObj.AddComponent<SliderColor>();
         SliderLayer sly = camObj.AddComponent<SliderLayer>();
         SliderBackgroundColor sbc = camObj.AddComponent<SliderBackgroundColor>();
         camObj.AddComponent<PointMarker>();
@@ -266,7 +275,9 @@ public static class Scenes
         Obj("LeanTouch", null).AddComponent<Lean.LeanTouch>();
 
         GameObject objects = Obj("Objects", null);
+        // The clipboard is inactive: its copies are no live shapes.
         GameObject copyObj = Obj("CopyObj", null);
+        copyObj.SetActive(false);
         GameObject centr = Obj("Centr", null);
         GameObject rama = Obj("rama", null);
         Obj("Top", rama, new Vector3(0f, 20f, 0f)).AddComponent<Rigidbody2D>();
@@ -331,6 +342,7 @@ public static class Scenes
         GameObject menuHelp = Panel("MenuHelp", canvas);
         GameObject menuHelpMobile = Panel("MenuHelpMobile", canvas);
         menuHelpMobile.SetActive(false);
+        Button closeHelp = Btn("CloseHelp", menuHelpMobile, "X");
         PopupPanel(popup, canvas);
 
         dm.text_tool = toolText;
@@ -353,6 +365,7 @@ public static class Scenes
         dm.MenuHelpMobile = menuHelpMobile;
         dm.PlayerObj = player;
         dm.Finish = finish;
+        closeHelp.onClick.AddListener(dm.closed_help);
 
         Wake(camObj);
     }

@@ -121,12 +121,18 @@ public class EditorLevelTest : EngineTest
     {
         OpenLevelWithBox();
         RageSpline box = Shapes().Single();
-        Run("key LeftControl C", "key LeftControl V");
+        Run("click Button_move", "key LeftControl C", "key LeftControl V");
         RageSpline copy = Shapes().Single(s => s != box);
         Assert.Equal("b", copy.name);
         Assert.Equal(box.spline.points.Select(p => p.point), copy.spline.points.Select(p => p.point));
         Assert.Equal(new[] { copy }, Draw_my.object_sel);
         Assert.Equal(box.transform.position.z, copy.transform.position.z);
+
+        Run("wait 0.5", "drag -1 -0.5 -1 -6.5");
+        Assert.Equal("(-1.50, -7.00) (1.50, -7.00) (1.50, -5.00) (-1.50, -5.00)", Points(copy));
+        Run("key LeftControl V");
+        Assert.Equal(3, Shapes().Length);
+        Assert.Equal(Box, Points(box));
     }
 
     [Fact]
@@ -185,6 +191,8 @@ public class EditorLevelTest : EngineTest
         Assert.Equal("drag", box.tag);
         Assert.Equal(Box, Points(box));
         Assert.Equal(new Color(0.5f, 1f, 1f, 1f), box.GetFillColor1());
+        Run("click Button_box", "drag 4 0 6 2");
+        Assert.Equal(new Color(0.5f, 1f, 1f, 1f), Shapes().Single(s => s != box).GetFillColor1());
     }
 
     [Fact]
@@ -269,6 +277,9 @@ public class EditorLevelTest : EngineTest
         GB.LevelName = "t";
         Open("editor");
         Assert.True(Shown("MenuHelpMobile"));
+        Run("click CloseHelp");
+        Assert.False(Shown("MenuHelpMobile"));
+        Assert.False(Camera.main.GetComponent<RapidBlurEffect>().enabled);
         Open("editor");
         Assert.False(Shown("MenuHelpMobile"));
     }

@@ -115,27 +115,27 @@ public class MenuTest : EngineTest
     {
         File.WriteAllText(Path.Combine(data, "settings"), "{\"camera\":-12,\"help_editor\":1,\"login\":\"sam\"}");
         Open("menu");
+        Run("click LoginButton");
+        Assert.True(GameObject.Find("Login").activeSelf);
+        Assert.True(Find<RapidBlurEffect>("character").enabled);
+        Assert.Equal("login", GB.keyboard_tip);
+        Run("click CreateAccount");
+        Assert.True(GameObject.Find("Register").activeSelf);
+        Assert.Equal("register", GB.keyboard_tip);
+
         Run("send Menu LoginButton_show");
         Assert.Equal("sam", Find<Text>("Welcome").text);
         Assert.Null(GameObject.Find("LoginButton"));
         Assert.Null(GameObject.Find("CreateAccount"));
 
-        Run("send Menu Login_show");
-        Assert.True(GameObject.Find("Login").activeSelf);
-        Assert.True(Find<RapidBlurEffect>("character").enabled);
-        Assert.Equal("login", GB.keyboard_tip);
-        Run("send Menu Register_show");
-        Assert.True(GameObject.Find("Register").activeSelf);
-        Assert.Equal("register", GB.keyboard_tip);
-
-        Run("send Menu Logout");
+        Run("click Logout");
         Assert.Null(GameObject.Find("Welcome"));
         Assert.NotNull(GameObject.Find("LoginButton"));
         SettingsClass saved = JsonUtility.FromJson<SettingsClass>(File.ReadAllText(Path.Combine(data, "settings")));
         Assert.True(string.IsNullOrEmpty(saved.login));
         Assert.Equal(-12f, saved.camera);
 
-        Assert.Contains("Scene 'Demo'", Output("send Menu Options"));
+        Assert.Contains("Scene 'Demo'", Output("click Options"));
         Assert.Equal("menu", Scene());
 
         Run("click Create");
