@@ -381,6 +381,7 @@ public static class Scenes
         GameUI g = ui.AddComponent<GameUI>();
         PopupPanel(ui.AddComponent<Popup>(), canvas);
         ui.AddComponent<StaticObjects>();
+        ui.AddComponent<GBgame>();
 
         g.ControlButtons = Ui("ControlButtons", canvas);
         g.MainButtons = Btns(g.ControlButtons, "Pause");

@@ -26,8 +26,3 @@ public class GB
     public static List<int> selectedControlPoints = new List<int>();
     public static List<Vector3> vert = new List<Vector3>();
 }
-
-public class GBgame
-{
-    public static bool load_level;
-}

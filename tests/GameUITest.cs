@@ -11,6 +11,8 @@ public class GameUITest : EngineTest
         GB.Perehod = perehod;
         GB.Login = login;
         GB.LevUser = levelUser;
+        // A community level comes with its downloaded bytes: an empty level here.
+        GB.LoadLevel = LZMAtools.CompressByteArrayToLZMAByteArray(System.Text.Encoding.UTF8.GetBytes("{}"));
         Open("game");
         return Find<GameUI>("GameUI");
     }

@@ -12,6 +12,45 @@ public class MenuTest : EngineTest
     static readonly byte[] EmptyLevel = LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes("{}"));
     static readonly byte[] Thumbnail = new Texture2D(320, 180).EncodeToJPG();
 
+    /// <summary>
+    /// A level file as the editor writes it: a red triangle with a handle over a green one, on a blue
+    /// background.
+    /// </summary>
+    static readonly byte[] TwoShapes = Pack(new SaveClass
+    {
+        b_col = new Vector3(0f, 0f, 0.5f),
+        obj =
+        {
+            new objects_prop { t = "p", p = new Vector3(1f, 0f, 0f), s = new Vector2(1f, 1f), c = new Vector4(1f, 0f, 0f, 1f), g = 10, m = 2f, k = 1, l = 5,
+                v = new[] { new RageSplinePoint(Vector3.zero, Vector3.zero, Vector3.zero, true), new RageSplinePoint(new Vector3(2f, 0f, 0f), new Vector3(-0.5f, 0f, 0f), new Vector3(0.5f, 0.5f, 0f), false), new RageSplinePoint(new Vector3(0f, 2f, 0f), Vector3.zero, Vector3.zero, true) } },
+            new objects_prop { t = "b", p = new Vector3(0f, -3f, 0f), s = new Vector2(1f, 1f), c = new Vector4(0f, 1f, 0f, 1f), g = 10, i = 2,
+                v = new[] { new RageSplinePoint(Vector3.zero, Vector3.zero, Vector3.zero, true), new RageSplinePoint(new Vector3(1f, 0f, 0f), Vector3.zero, Vector3.zero, true), new RageSplinePoint(new Vector3(0f, 1f, 0f), Vector3.zero, Vector3.zero, true) } },
+        },
+    });
+
+    static byte[] Pack(SaveClass level)
+    {
+        return LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes(JsonUtility.ToJson(level)));
+    }
+
+    /// <summary>
+    /// The game scene shows the two shapes of TwoShapes, built as the editor builds them.
+    /// </summary>
+    static void AssertTwoShapesShown()
+    {
+        RageSpline[] shapes = GameObject.Find("Objects").GetComponentsInChildren<RageSpline>();
+        Assert.Equal(new[] { "p", "b" }, shapes.Select(r => r.name));
+        Assert.Equal(new[] { 0, 1 }, shapes.Select(r => r.GetComponent<Renderer>().sortingOrder));
+        Assert.Equal(new Color(1f, 0f, 0f, 1f), shapes[0].GetFillColor1());
+        Assert.Equal(new Color(0f, 1f, 0f, 1f), shapes[1].GetFillColor1());
+        Assert.Equal(new Vector3(3f, 0f, 0f), shapes[0].transform.TransformPoint(shapes[0].spline.points[1].point));
+        Assert.Equal(new Vector3(0.5f, 0.5f, 0f), shapes[0].spline.points[1].outCtrl);
+        Assert.False(shapes[0].spline.points[1].natural);
+        Assert.Equal(new Vector3(0f, -2f, 0f), shapes[1].transform.TransformPoint(shapes[1].spline.points[2].point));
+        Assert.Equal((2f, 1, 2), (shapes[0].mass, shapes[0].rot, shapes[1].layer));
+        Assert.Equal(new Color(0f, 0f, 0.5f, 1f), Camera.main.backgroundColor);
+    }
+
     static GameObject Tile(SelectLevel list, string shownName)
     {
         return list.Levels.Single(l => l.GetComponentsInChildren<Text>()[0].text == shownName);
@@ -68,7 +107,7 @@ public class MenuTest : EngineTest
         string server = Path.Combine(data, "server");
         Directory.CreateDirectory(Path.Combine(server, "bob_b"));
         Directory.CreateDirectory(Path.Combine(server, "carol"));
-        File.WriteAllBytes(Path.Combine(server, "bob_b", "steep_hill"), EmptyLevel);
+        File.WriteAllBytes(Path.Combine(server, "bob_b", "steep_hill"), TwoShapes);
         File.WriteAllBytes(Path.Combine(server, "bob_b", "steep_hill.jpg"), Thumbnail);
         File.WriteAllBytes(Path.Combine(server, "carol", "flat"), new byte[] { 7, 7 });
         File.WriteAllBytes(Path.Combine(server, "carol", "flat.jpg"), Thumbnail);
@@ -92,14 +131,18 @@ public class MenuTest : EngineTest
 
             Run("click Levels/str0/L0", "wait 0.2");
             Assert.Equal("game", Scene());
-            Assert.Equal(EmptyLevel, GB.LoadLevel);
+            Assert.Equal(TwoShapes, GB.LoadLevel);
             Assert.Equal("bob b", GB.LevUser);
             Assert.Equal("steep_hill", GB.LevelName);
             Assert.Equal("community", GB.Perehod);
             Assert.Null(GameObject.Find("Loading"));
+            AssertTwoShapesShown();
 
+            Run("click Pause", "click RestartComm");
+            AssertTwoShapesShown();
             Run("click Pause", "click ExitComm");
             Assert.Equal("menu", Scene());
+            Assert.Null(GameObject.Find("Objects"));
             Assert.Equal("community", GB.LevelMenu);
             Assert.Equal(2, Find<SelectLevel>("Menu").Levels.Count);
         }
@@ -149,7 +192,7 @@ public class MenuTest : EngineTest
     public void PlayGridHasATileForEachLocalLevelThatStartsTheGame()
     {
         Directory.CreateDirectory(Path.Combine(data, "levels"));
-        File.WriteAllBytes(Path.Combine(data, "levels", "only_one"), EmptyLevel);
+        File.WriteAllBytes(Path.Combine(data, "levels", "only_one"), TwoShapes);
         File.WriteAllBytes(Path.Combine(data, "levels", "only_one.jpg"), Thumbnail);
         Open("menu");
         SelectLevelCommunity grid = Find<SelectLevelCommunity>("CommunityLevels");
@@ -159,5 +202,6 @@ public class MenuTest : EngineTest
         Run("click CommunityContent/str0/L0");
         Assert.Equal("game", Scene());
         Assert.Equal("only_one", GB.LevelName);
+        AssertTwoShapesShown();
     }
 }
