@@ -148,11 +148,8 @@ namespace UnityEngine.UI
 			get { return m_minValue; }
 			set
 			{
-				if (m_minValue != value)
-				{
-					m_minValue = value;
-					Set(m_value);
-				}
+				m_minValue = value;
+				Set(m_value);
 			}
 		}
 
@@ -162,11 +159,8 @@ namespace UnityEngine.UI
 			get { return m_maxValue; }
 			set
 			{
-				if (m_maxValue != value)
-				{
-					m_maxValue = value;
-					Set(m_value);
-				}
+				m_maxValue = value;
+				Set(m_value);
 			}
 		}
 
@@ -175,11 +169,8 @@ namespace UnityEngine.UI
 			get { return m_wholeNumbers; }
 			set
 			{
-				if (m_wholeNumbers != value)
-				{
-					m_wholeNumbers = value;
-					Set(m_value);
-				}
+				m_wholeNumbers = value;
+				Set(m_value);
 			}
 		}
 
