@@ -37,6 +37,7 @@ public class SelectLevelCommunity : MonoBehaviour
 
     public void GoLevel(string levName)
     {
+        GB.Perehod = "GameEditor";
         GB.LevelName = levName;
         d_levels.lev.Clear();
         SceneManager.LoadScene("game");

@@ -199,9 +199,16 @@ public class MenuTest : EngineTest
         Assert.Equal("only_one", grid.Levels.Single().GetComponentInChildren<Text>().text);
         Assert.Equal("str0", grid.Levels[0].transform.parent.name);
 
+        // The route a community level leaves behind: the grid's local level is played all the same.
+        GB.Perehod = "community";
+        GB.LoadLevel = EmptyLevel;
         Run("click CommunityContent/str0/L0");
         Assert.Equal("game", Scene());
         Assert.Equal("only_one", GB.LevelName);
         AssertTwoShapesShown();
+        Run("click Pause");
+        Assert.True(Find<GameUI>("GameUI").PauseMenu.activeSelf);
+        Run("click Exit");
+        Assert.Equal("menu", Scene());
     }
 }
