@@ -12,6 +12,11 @@ using Xunit;
 /// </summary>
 public abstract class EngineTest
 {
+    /// <summary>
+    /// A level file with nothing in it, packed as the editor packs one.
+    /// </summary>
+    protected static readonly byte[] EmptyLevel = LZMAtools.CompressByteArrayToLZMAByteArray(System.Text.Encoding.UTF8.GetBytes("{}"));
+
     protected readonly string data = Path.Combine(Path.GetTempPath(), "leveltests", Guid.NewGuid().ToString("N"));
 
     protected EngineTest()

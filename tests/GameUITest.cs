@@ -12,7 +12,7 @@ public class GameUITest : EngineTest
         GB.Login = login;
         GB.LevUser = levelUser;
         // A community level comes with its downloaded bytes: an empty level here.
-        GB.LoadLevel = LZMAtools.CompressByteArrayToLZMAByteArray(System.Text.Encoding.UTF8.GetBytes("{}"));
+        GB.LoadLevel = EmptyLevel;
         Open("game");
         return Find<GameUI>("GameUI");
     }

@@ -9,7 +9,6 @@ using Xunit;
 
 public class MenuTest : EngineTest
 {
-    static readonly byte[] EmptyLevel = LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes("{}"));
     static readonly byte[] Thumbnail = new Texture2D(320, 180).EncodeToJPG();
 
     /// <summary>
