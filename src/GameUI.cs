@@ -85,6 +85,11 @@ public class GameUI : MonoBehaviour
     {
         bannerView.Show();
     }
+    // Every load of this scene builds a new banner, so the old one goes with its scene.
+    void OnDestroy()
+    {
+        bannerView.Destroy();
+    }
 
     void InitInterstitial()
     {

@@ -128,19 +128,24 @@ public class SelectLevel : MonoBehaviour
     }
     /// <summary>
     /// Downloads a community level's bytes into GB.LoadLevel, marks the return route as "community"
-    /// and shows the loading canvas, which takes over from here.
+    /// and shows the loading canvas, which takes over from here; a failed download only logs its error.
     /// </summary>
     IEnumerator loadLevelURL(string url)
     {
         WWW www = new WWW(url);
         yield return www;
-
-        GB.LoadLevel = www.bytes;
-        GB.Perehod = "community";
-        d_levels.lev.Clear();
-        GameObject loadingPrefab = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
-        GameObject loading_obj = Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
-
+        if (www.error == null)
+        {
+            GB.LoadLevel = www.bytes;
+            GB.Perehod = "community";
+            d_levels.lev.Clear();
+            GameObject loadingPrefab = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
+            GameObject loading_obj = Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
+        }
+        else
+        {
+            Debug.Log("ERROR: " + www.error);
+        }
     }
     /// <summary>
     /// nn must be the tile's index in LevelUser, which matches only in community mode where
@@ -203,8 +208,10 @@ public class SelectLevel : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        // Sprite covers the whole downloaded texture with a centred pivot.
-        Sprite load_spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        // Sprite covers the whole downloaded texture with a centred pivot. Each read of
+        // www.texture makes a new texture, so it is read once.
+        Texture2D tex = www.texture;
+        Sprite load_spr = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         obj.sprite = load_spr;
 
     }

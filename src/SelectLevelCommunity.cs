@@ -13,8 +13,8 @@ using UnityEngine.EventSystems;
 public class SelectLevelCommunity : MonoBehaviour
 {
 	/// <summary>
-	/// This static is separate from SelectLevel.d_levels and is cleared only when a level is
-	/// chosen.
+	/// This static is separate from SelectLevel.d_levels and is cleared when a level is chosen and
+	/// when the list is built again.
 	/// </summary>
 	public static data_levels d_levels = new data_levels();
     public GameObject content;
@@ -105,6 +105,7 @@ public class SelectLevelCommunity : MonoBehaviour
     }
     void LoadLevels()
     {
+        d_levels.lev.Clear();
         d_levels.lev.Add(new lev_prop());
         GB.LevelName = "111";
 

@@ -99,7 +99,7 @@ public class GameUITest : EngineTest
         Assert.Contains("BANNER_UNIT_ID Show", ads);
 
         Camera.main.transform.position = new Vector3(0f, 0f, -7f);
-        Run("click Pause", "click Restart");
+        Assert.Contains("BANNER_UNIT_ID Destroy", Output("click Pause", "click Restart"));
         Assert.Equal("game", Scene());
         Assert.False(Find<GameUI>("GameUI").Dead.activeSelf);
         Assert.False(GB.dead);

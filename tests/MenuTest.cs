@@ -128,6 +128,14 @@ public class MenuTest : EngineTest
             Assert.Equal(new[] { "bob b", "carol" }, list.Levels.Select(l => l.GetComponentsInChildren<Text>()[1].text));
             Assert.All(list.Levels, l => Assert.Equal(180, l.GetComponentsInChildren<Image>()[1].sprite.texture.height));
 
+            // A download that fails leaves the list as it is.
+            File.Move(Path.Combine(server, "carol", "flat"), Path.Combine(data, "flat"));
+            Run("click Levels/str0/L1", "wait 0.2");
+            Assert.Equal("menu", Scene());
+            Assert.Null(GB.LoadLevel);
+            Assert.Null(GameObject.Find("Loading"));
+            File.Move(Path.Combine(data, "flat"), Path.Combine(server, "carol", "flat"));
+
             Run("click Levels/str0/L0", "wait 0.2");
             Assert.Equal("game", Scene());
             Assert.Equal(TwoShapes, GB.LoadLevel);
@@ -197,6 +205,10 @@ public class MenuTest : EngineTest
         SelectLevelCommunity grid = Find<SelectLevelCommunity>("CommunityLevels");
         Assert.Equal("only_one", grid.Levels.Single().GetComponentInChildren<Text>().text);
         Assert.Equal("str0", grid.Levels[0].transform.parent.name);
+        // Left without a pick and built again, the grid's rows hold its tiles alone.
+        Run("click Create", "click Button_exit", "click Back");
+        Assert.Equal("menu", Scene());
+        Assert.Equal(new[] { 0 }, SelectLevelCommunity.d_levels.lev.Single().n);
 
         // The route a community level leaves behind: the grid's local level is played all the same.
         GB.Perehod = "community";

@@ -64,6 +64,11 @@ namespace GoogleMobileAds.Api
 		{
 			Debug.Log("Ads: banner " + id + " Hide");
 		}
+
+		public void Destroy()
+		{
+			Debug.Log("Ads: banner " + id + " Destroy");
+		}
 	}
 
 	public class InterstitialAd
