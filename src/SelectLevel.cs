@@ -219,7 +219,8 @@ public class SelectLevel : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        obj.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+        Texture2D tex = www.texture;
+        obj.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
 
     }
 

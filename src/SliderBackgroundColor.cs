@@ -87,13 +87,11 @@ public class SliderBackgroundColor : MonoBehaviour {
 	}
 
 		col_r[0].material.SetColor("_TopColor",new Color (0,SliderG.value,SliderB.value,1));
-		// Adding 1 to the channel pushes the bottom end of the gradient past full intensity for
-		// that channel.
-		col_r[0].material.SetColor("_BottomColor",new Color (SliderR.value+1,SliderG.value,SliderB.value,1));
+		col_r[0].material.SetColor("_BottomColor",new Color (1,SliderG.value,SliderB.value,1));
 		col_g[0].material.SetColor("_TopColor",new Color (SliderR.value,0,SliderB.value,1));
-		col_g[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value+1,SliderB.value,1));
+		col_g[0].material.SetColor("_BottomColor",new Color (SliderR.value,1,SliderB.value,1));
 		col_b[0].material.SetColor("_TopColor",new Color (SliderR.value,SliderG.value,0,1));
-		col_b[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value,SliderB.value+1,1));
+		col_b[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value,1,1));
 
 		text_r=SliderR.transform.GetComponentsInChildren<Text>(true);
 		text_r[0].text=(SliderR.value*255).ToString("#0");

@@ -107,11 +107,11 @@ public class SliderColor : MonoBehaviour {
 
 
 		col_r[0].material.SetColor("_TopColor",new Color (0,SliderG.value,SliderB.value,1));
-		col_r[0].material.SetColor("_BottomColor",new Color (SliderR.value+1,SliderG.value,SliderB.value,1));
+		col_r[0].material.SetColor("_BottomColor",new Color (1,SliderG.value,SliderB.value,1));
 		col_g[0].material.SetColor("_TopColor",new Color (SliderR.value,0,SliderB.value,1));
-		col_g[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value+1,SliderB.value,1));
+		col_g[0].material.SetColor("_BottomColor",new Color (SliderR.value,1,SliderB.value,1));
 		col_b[0].material.SetColor("_TopColor",new Color (SliderR.value,SliderG.value,0,1));
-		col_b[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value,SliderB.value+1,1));
+		col_b[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value,1,1));
 		col_a[0].material.SetColor("_TopColor",new Color (1,1,1,1));
 		col_a[0].material.SetColor("_BottomColor",new Color (SliderR.value,SliderG.value,SliderB.value,1));
 		// The overlay fades as alpha rises: an alpha of 1 leaves the overlay at 0.21, and an alpha

@@ -151,10 +151,10 @@ public class SliderLayer : MonoBehaviour {
 		SelectLayer.SetActive(false);
 		ORDER.onValueChanged.AddListener((float a) => { ValueChangeORDER();});
 		text_ORDER=ORDER.transform.GetComponentsInChildren<Text>(true);
-		text_ORDER[0].text=(ORDER.value*255).ToString("#0");
+		text_ORDER[0].text=(ORDER.value).ToString("#0");
 		DEPTH.onValueChanged.AddListener((float a) => { ValueChangeDEPTH();});
 		text_DEPTH=DEPTH.transform.GetComponentsInChildren<Text>(true);
-		text_DEPTH[0].text=(DEPTH.value*255).ToString("#0");
+		text_DEPTH[0].text=(DEPTH.value).ToString("#0");
 	}
 	
 	void show_layer()

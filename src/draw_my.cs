@@ -5,6 +5,7 @@ using System;
 using System.Text;
 using UnityEngine.SceneManagement;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System.IO;
 
 public class Draw_my : MonoBehaviour
@@ -117,10 +118,10 @@ public class Draw_my : MonoBehaviour
         SaveJSON.cam_scal = 0.6f;
         string jsonString = JsonUtility.ToJson(SaveJSON);
         // Matches signed numeric runs in the JSON text. Each match is rounded to 3 decimals; for
-        // example, 1.23456 becomes 1.235.
+        // example, 1.23456 becomes 1.235. JSON numbers take a point whatever the device's language.
         string pattern = "[+-]?\\d[\\d\\.]*";
-        string savv = Regex.Replace(jsonString, pattern, new MatchEvaluator(delegate (Match m) { return Math.Round(double.Parse(m.Groups[0].Value), 3).ToString(); }));
-        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(jsonString);
+        string savv = Regex.Replace(jsonString, pattern, new MatchEvaluator(delegate (Match m) { return Math.Round(double.Parse(m.Groups[0].Value, CultureInfo.InvariantCulture), 3).ToString(CultureInfo.InvariantCulture); }));
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(savv);
         byte[] arrComp = LZMAtools.CompressByteArrayToLZMAByteArray(bytes);
         File.WriteAllBytes(Application.persistentDataPath + "/levels/" + GB.LevelName, arrComp);
     }
@@ -507,6 +508,8 @@ public class Draw_my : MonoBehaviour
         Camera.main.targetTexture = null;
         RenderTexture.active = null;
         byte[] bytes = screenShot.EncodeToJPG();
+        Destroy(rt);
+        Destroy(screenShot);
         string filename = Application.persistentDataPath + "/levels/" + GB.LevelName + ".jpg";
         File.WriteAllBytes(filename, bytes);
         Debug.Log(string.Format("Took screenshot to: {0}", filename));
@@ -1836,8 +1839,8 @@ public class Draw_my : MonoBehaviour
             }
 
             // Lasso: dragging over a finished shape that is not yet under Centr adds it to the
-            // selection.
-            if (hit.collider != null && hit.collider.tag == "drag" && hit.collider.transform.parent.name != "Centr")
+            // selection; a selected locked shape stays under Objects, so it is added only once.
+            if (hit.collider != null && hit.collider.tag == "drag" && hit.collider.transform.parent.name != "Centr" && !object_sel.Contains(hit.collider.GetComponent<RageSpline>()))
             {
                 RageSpline obj = hit.collider.GetComponent<RageSpline>();
                 object_sel.Add(obj);
