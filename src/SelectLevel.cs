@@ -134,18 +134,18 @@ public class SelectLevel : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        if (www.error == null)
-        {
-            GB.LoadLevel = www.bytes;
-            GB.Perehod = "community";
-            d_levels.lev.Clear();
-            GameObject loadingPrefab = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
-            GameObject loading_obj = Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
-        }
-        else
+        if (www.error != null)
         {
             Debug.Log("ERROR: " + www.error);
+            yield break;
         }
+
+        GB.LoadLevel = www.bytes;
+        GB.Perehod = "community";
+        d_levels.lev.Clear();
+        GameObject loadingPrefab = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
+        GameObject loading_obj = Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
+
     }
     /// <summary>
     /// nn must be the tile's index in LevelUser, which matches only in community mode where
