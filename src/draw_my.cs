@@ -8,6 +8,11 @@ using System.Text.RegularExpressions;
 using System.Globalization;
 using System.IO;
 
+/// <summary>
+/// Draws one editor level: creating, selecting and transforming RageSpline shapes, saving and
+/// loading level files, and handing the level to the game scene. Selected shapes are re-parented
+/// under Centr while selected, and under Objects at all other times.
+/// </summary>
 public class Draw_my : MonoBehaviour
 {
     public Text text_tool;
@@ -1162,10 +1167,6 @@ public class Draw_my : MonoBehaviour
             Renderer rend12 = obj.GetComponent<Renderer>();
             bounds_all_xMin.Add(rend12.bounds.min.x);
             bounds_all_xMax.Add(rend12.bounds.max.x);
-            // Draws one editor level: creating, selecting and transforming RageSpline shapes,
-            // saving and loading level files, and handing the level to the game scene. Selected
-            // shapes are re-parented under Centr while selected, and under Objects at all other
-            // times.
             bounds_all_yMin.Add(rend12.bounds.min.y);
             bounds_all_yMax.Add(rend12.bounds.max.y);
         }
