@@ -1189,8 +1189,8 @@ public class Draw_my : MonoBehaviour
         float width = newxMax - newxMin;
         float height = newyMax - newyMin;
 
-        float newAveWidth = (float)((width) * 0.5f);
-        float newAveHeight = (float)((height) * 0.5f);
+        float newAveWidth = width * 0.5f;
+        float newAveHeight = height * 0.5f;
         // Centre of the union box. For example, shapes spanning x 0..2 and 4..10 give x 0..10, so
         // the centre x is 5.
         float newCenterx = newxMax - newAveWidth;
@@ -2145,7 +2145,7 @@ public class Draw_my : MonoBehaviour
                 CopyObj.transform.position = Centr.transform.position;
                 foreach (RageSpline obj in object_sel)
                 {
-                    GameObject clone = (GameObject)Instantiate(obj.gameObject, obj.transform.position, obj.transform.rotation);
+                    GameObject clone = Instantiate(obj.gameObject, obj.transform.position, obj.transform.rotation);
                     clone.name = obj.gameObject.name;
                     clone.transform.parent = CopyObj.transform;
                 }
