@@ -144,7 +144,7 @@ public class SelectLevel : MonoBehaviour
         GB.Perehod = "community";
         d_levels.lev.Clear();
         GameObject loadingPrefab = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
-        GameObject loading_obj = Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
+        Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
 
     }
     /// <summary>
@@ -169,7 +169,7 @@ public class SelectLevel : MonoBehaviour
             GB.LevelName = levName;
             d_levels.lev.Clear();
             GameObject loadingPrefab = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
-            GameObject loading_obj = Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
+            Instantiate(loadingPrefab, loadingPrefab.transform.position, loadingPrefab.transform.rotation);
 
         }
     }

@@ -107,7 +107,6 @@ public class Draw_my : MonoBehaviour
             // A polygon still in point-edit mode is stored under the finished name, so a level
             // saved mid-edit reloads as a normal polygon.
             if (rage.name == "p_edit") { rage.name = "p"; }
-            Vector3 gg = new Vector3((float)Math.Round(rage.transform.position.x, 3), (float)Math.Round(rage.transform.position.x, 3), (float)Math.Round(rage.transform.position.x, 3));
             // Single-letter fields: p position, v spline points, r z-rotation, s scale, c fill
             // colour, t type name, m mass, f friction, b bounce, o coll, l sorting order, i layer,
             // g vertex density, z locked, k rot.
@@ -505,8 +504,7 @@ public class Draw_my : MonoBehaviour
         // The main camera renders into the texture once. Its target and the active render texture
         // are both reset afterwards, or later frames would keep drawing off-screen.
         Camera.main.targetTexture = rt;
-        TextureFormat Jpeg = TextureFormat.RGB24;
-        Texture2D screenShot = new Texture2D(foto_size_w, foto_size_h, Jpeg, false);
+        Texture2D screenShot = new Texture2D(foto_size_w, foto_size_h, TextureFormat.RGB24, false);
         Camera.main.Render();
         RenderTexture.active = rt;
         screenShot.ReadPixels(new Rect(0, 0, foto_size_w, foto_size_h), 0, 0);
@@ -1689,9 +1687,6 @@ public class Draw_my : MonoBehaviour
         oy = (mousePos.y) + (newx * 0.5f) + (newy * scale);
         GB.Rage.SetPoint(1, new Vector3(ox, oy, GB.Depth));
 
-        float w_gr = (mousePos.x - start_mousePos.x) * 0.5f;
-        float h_gr = (mousePos.y - start_mousePos.y) * 0.5f;
-
         ox = (start_mousePos.x) - (newy * 0.5f) - (newx * scale);
         oy = (start_mousePos.y) + (newx * 0.5f) - (newy * scale);
         GB.Rage.SetPoint(2, new Vector3(ox, oy, GB.Depth));
@@ -2005,17 +2000,13 @@ public class Draw_my : MonoBehaviour
         // keep their look while Centr ends at 0.
         if (!finger.IsOverGui && GB.tool == "tool:rotate")
         {
-            Vector3 rot = new Vector3(Centr.transform.eulerAngles.x, Centr.transform.eulerAngles.y, Centr.transform.eulerAngles.z);
+            Vector3 rot = Centr.transform.eulerAngles;
 
             print("ROTOTOTOTOTT" + rot);
             foreach (RageSpline obj in object_sel)
             {
                 RageSplinePoint[] points = obj.spline.points;
-                RageSplinePoint[] originalPoints = new RageSplinePoint[points.Length];
-                // Both names refer to the same array, so changes made through points are also seen
-                // through originalPoints.
-                originalPoints = points;
-                RageSplinePoint[] newpoint = new RageSplinePoint[points.Length];
+                RageSplinePoint[] originalPoints = points;
                 print("originalVerts " + obj.transform.TransformPoint(originalPoints[0].point));
                 print("newVerts " + obj.transform.TransformPoint(points[0].point));
                 Vector3[] tempPoints = new Vector3[points.Length];
