@@ -1162,11 +1162,11 @@ public class Draw_my : MonoBehaviour
         List<float> bounds_all_yMax = new List<float>();
         foreach (RageSpline obj in object_sel)  // find bounds
         {
-            Renderer rend12 = obj.GetComponent<Renderer>();
-            bounds_all_xMin.Add(rend12.bounds.min.x);
-            bounds_all_xMax.Add(rend12.bounds.max.x);
-            bounds_all_yMin.Add(rend12.bounds.min.y);
-            bounds_all_yMax.Add(rend12.bounds.max.y);
+            Renderer rend = obj.GetComponent<Renderer>();
+            bounds_all_xMin.Add(rend.bounds.min.x);
+            bounds_all_xMax.Add(rend.bounds.max.x);
+            bounds_all_yMin.Add(rend.bounds.min.y);
+            bounds_all_yMax.Add(rend.bounds.max.y);
         }
         // Returns early with an empty selection, which also leaves groupVectors un-reset.
         if (bounds_all_xMin.Count == 0)
@@ -1195,16 +1195,16 @@ public class Draw_my : MonoBehaviour
         float newCentery = newyMax - newAveHeight;
         if (object_sel.Count != 0)
         {
-            Vector3 ZZ = groupVectors / object_sel.Count;
-            ZZ.x = newCenterx;
-            ZZ.y = newCentery;
+            Vector3 centrPos = groupVectors / object_sel.Count;
+            centrPos.x = newCenterx;
+            centrPos.y = newCentery;
 
             // Drag.reset is cleared only when Centr does not move.
-            if (Centr.transform.position == ZZ)
+            if (Centr.transform.position == centrPos)
             {
                 Drag.reset = false;
             }
-            Centr.transform.position = ZZ;
+            Centr.transform.position = centrPos;
         }
         // Must be reset here, or the next call would add to the old sum.
         groupVectors = new Vector3(0f, 0f, 0f);
@@ -1704,9 +1704,9 @@ public class Draw_my : MonoBehaviour
     /// </summary>
     public void OnFingerDrag(Lean.LeanFinger finger)
     {
-        Ray ray2 = Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
-        RaycastHit2D hit = Physics2D.GetRayIntersection(ray2);
-        RaycastHit2D[] hits = Physics2D.GetRayIntersectionAll(ray2);
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
+        RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
+        RaycastHit2D[] hits = Physics2D.GetRayIntersectionAll(ray);
         if (hits != null && hits.Length > 0)
         {
             hit = GetObjectTap(hits);
@@ -2070,14 +2070,14 @@ public class Draw_my : MonoBehaviour
 
         // The cursor is projected onto the plane at z = GB.Depth, so new shapes lie at the current
         // depth.
-        var m_Plane = new Plane(new Vector3(0f, 0f, 1), new Vector3(0f, 0f, GB.Depth));
-        Ray ray4 = Camera.main.ScreenPointToRay(Input.mousePosition);
+        var plane = new Plane(new Vector3(0f, 0f, 1), new Vector3(0f, 0f, GB.Depth));
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         float enter = 0.0f;
-        if (m_Plane.Raycast(ray4, out enter))
+        if (plane.Raycast(ray, out enter))
         {
             //Get the point that is clicked
-            mousePos = ray4.GetPoint(enter);
-            mousePos_no_grid = ray4.GetPoint(enter);
+            mousePos = ray.GetPoint(enter);
+            mousePos_no_grid = ray.GetPoint(enter);
             float x = mousePos.x;
             float y = mousePos.y;
             if (GB.Grid_on)
@@ -2176,10 +2176,10 @@ public class Draw_my : MonoBehaviour
                 p.transform.localScale = new Vector3(point_size * MainCamera.transform.localScale.x, point_size * MainCamera.transform.localScale.x, 1f);
                 if (p.name.Contains("Handle"))
                 {
-                    LineRenderer _lineRenderer1 = p.GetComponent<LineRenderer>();
-                    _lineRenderer1.widthMultiplier = point_line_size * Camera.allCameras[0].transform.localScale.x;
-                    _lineRenderer1.startWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
-                    _lineRenderer1.endWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
+                    LineRenderer handleLine = p.GetComponent<LineRenderer>();
+                    handleLine.widthMultiplier = point_line_size * Camera.allCameras[0].transform.localScale.x;
+                    handleLine.startWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
+                    handleLine.endWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
                 }
             }
             if (count == 1 && AddPoint == 1 && Draw == 1)
@@ -2409,8 +2409,8 @@ public class Draw_my : MonoBehaviour
         Vector2 center = Vector2.zero;
         for (var i = 0; i < GB.Rage.spline.points.Length; i++)
         {
-            var transform = new Vector2(GB.Rage.spline.points[i].point.x, GB.Rage.spline.points[i].point.y);
-            center += transform;
+            var point = new Vector2(GB.Rage.spline.points[i].point.x, GB.Rage.spline.points[i].point.y);
+            center += point;
         }
 
         center /= GB.Rage.spline.points.Length;
