@@ -86,7 +86,7 @@ public class SliderLayer : MonoBehaviour {
 			o.transform.SetAsLastSibling();
 		}
 
-			OrderUpdate();;
+			OrderUpdate();
 	}
 
 	void OrderTopStep()
@@ -111,7 +111,7 @@ public class SliderLayer : MonoBehaviour {
 			}
 		}
 		
-		OrderUpdate();;
+		OrderUpdate();
 	}
 	void OrderBackStep()
 	{
@@ -132,7 +132,7 @@ public class SliderLayer : MonoBehaviour {
 			}
 		}
 
-		OrderUpdate();;
+		OrderUpdate();
 	}
 
 	// Use this for initialization
