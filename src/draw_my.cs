@@ -2006,8 +2006,7 @@ public class Draw_my : MonoBehaviour
             foreach (RageSpline obj in object_sel)
             {
                 RageSplinePoint[] points = obj.spline.points;
-                RageSplinePoint[] originalPoints = points;
-                print("originalVerts " + obj.transform.TransformPoint(originalPoints[0].point));
+                print("originalVerts " + obj.transform.TransformPoint(points[0].point));
                 print("newVerts " + obj.transform.TransformPoint(points[0].point));
                 Vector3[] tempPoints = new Vector3[points.Length];
                 Vector3[] tempCtrlIn = new Vector3[points.Length];
